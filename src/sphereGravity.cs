@@ -1,0 +1,26 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+/// <summary>
+/// Turns the object so its up points away from the sphere tagged "marken".
+/// </summary>
+public class sphereGravity : MonoBehaviour
+{
+    // Fields
+    public GameObject sphere;
+
+    // Methods
+    private void Start()
+    {
+        this.sphere = GameObject.FindGameObjectWithTag("marken");
+    }
+
+    private void Update()
+    {
+        Vector3 lhs = base.transform.position - this.sphere.transform.position;
+        // The forward direction is at right angles to up and the current right, which keeps the
+        // heading steady.
+        Vector3 upwards = -Vector3.Cross(lhs, base.transform.right);
+        base.transform.rotation = Quaternion.LookRotation(upwards, lhs);
+    }
+}
