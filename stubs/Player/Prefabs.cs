@@ -1,0 +1,43 @@
+// Stand-in for the game's assets: the prefabs the scripts load or are handed, and blank art under every name they load.
+using System;
+using UnityEngine;
+
+namespace Player
+{
+	internal static partial class Prefabs
+	{
+		static readonly string[] Materials = {
+			"Dawndusk", "Daytime Simple Water", "Eerie", "MoonShine", "Nighttime Simple Water", "Overcast1", "Overcast2", "StarryNight",
+			"Sunny1", "Sunny2", "WorldatNight", "daysky", "lsd", "nightsky", "spark", "world" };
+		static readonly string[] Textures = { "background", "backgroundsel", "claim", "down", "fireball", "spidertx", "tower", "up" };
+		static readonly string[] Sounds = { "boink01", "boink02", "boink03", "boink04", "error" };
+
+		internal static void Register()
+		{
+			Resources.assets.Clear();
+			foreach (string n in Materials) Resources.Register(n, new Material());
+			foreach (string n in Textures) Resources.Register(n, new Texture2D(1, 1));
+			foreach (string n in Sounds) Resources.Register(n, new AudioClip());
+			Resources.Register("font", new Font());
+			RegisterPrefabs();
+		}
+
+		static partial void RegisterPrefabs();
+
+		/// <summary>A prefab: an inactive object, kept out of the scene once registered.</summary>
+		internal static GameObject Prefab(string name, string tag, params Type[] components)
+		{
+			var go = new GameObject(name) { tag = tag };
+			go.SetActive(false);
+			foreach (Type t in components) go.AddComponent(t);
+			return go;
+		}
+
+		/// <summary>A blank art asset registered under a name, or the one already there.</summary>
+		internal static T Art<T>(string name) where T : UnityEngine.Object, new()
+		{
+			if (!(Resources.Load(name) is T art)) Resources.Register(name, art = new T());
+			return art;
+		}
+	}
+}

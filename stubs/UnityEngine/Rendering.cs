@@ -1,0 +1,94 @@
+// Stand-in for Unity's scene holders with no rendering: camera projection, lights, sound sources, sky, fog, GUI textures.
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public float farClipPlane = 1000f;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+
+		public static Camera main
+		{
+			get { return Engine.Active().Where(g => g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c && c.enabled); }
+		}
+
+		float Tan { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
+		float Aspect { get { return (float)Screen.width / Screen.height; } }
+
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			float x = (2f * p.x / Screen.width - 1f) * Tan * Aspect, y = (2f * p.y / Screen.height - 1f) * Tan;
+			return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1f));
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 v = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			return new Vector3((v.x / (v.z * Tan * Aspect) + 1f) * 0.5f * Screen.width, (v.y / (v.z * Tan) + 1f) * 0.5f * Screen.height, v.z);
+		}
+
+		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+	}
+
+	public class Light : Behaviour
+	{
+		public Color color = Color.white;
+		public float intensity = 1f;
+		public float range = 10f;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop;
+		public float volume = 1f;
+		public float maxDistance = 500f;
+		public float dopplerLevel = 1f;
+		public AudioRolloffMode rolloffMode;
+		/// <summary>What this source played last (a blank stand-in makes no sound).</summary>
+		internal AudioClip playing;
+		internal int plays;
+		public bool isPlaying { get { return playing != null; } }
+		public void Play() { playing = clip; plays++; }
+		public void Stop() { playing = null; }
+		public void PlayOneShot(AudioClip c) { playing = c; plays++; }
+		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
+	}
+
+	public class Skybox : Behaviour
+	{
+		public Material material;
+	}
+
+	public static class RenderSettings
+	{
+		public static Material skybox;
+		public static bool fog;
+		public static FogMode fogMode = FogMode.ExponentialSquared;
+		public static float fogStartDistance, fogEndDistance = 300f;
+	}
+
+	public class GUITexture : Behaviour
+	{
+		public Texture texture;
+		public Color color = Color.gray;
+		public Rect pixelInset;
+	}
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Color color = Color.white;
+	}
+
+	public static class Handheld
+	{
+		public static void Vibrate() { Debug.Log("Handheld.Vibrate"); }
+	}
+}

@@ -1,0 +1,34 @@
+// Stand-in for Unity's Screen: a settable screen size (default 1920x1080) and orientation flags.
+namespace UnityEngine
+{
+	public enum ScreenOrientation
+	{
+		Unknown = 0,
+		Portrait = 1,
+		PortraitUpsideDown = 2,
+		LandscapeLeft = 3,
+		Landscape = 3,
+		LandscapeRight = 4,
+		AutoRotation = 5
+	}
+
+	public static class Screen
+	{
+		static int w = 1920, h = 1080;
+
+		public static int width { get { return w; } }
+		public static int height { get { return h; } }
+
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+		public static bool autorotateToPortrait { get; set; } = true;
+		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
+		public static bool autorotateToLandscapeLeft { get; set; } = true;
+		public static bool autorotateToLandscapeRight { get; set; } = true;
+
+		internal static void Set(int width, int height)
+		{
+			w = width;
+			h = height;
+		}
+	}
+}
