@@ -152,6 +152,8 @@ public class Menu : MonoBehaviour {
 	private GameObject colPicker;
 
 	private void ShowWaitScreen() {
+		binvited=true;
+		mWaitingForRoom=true;
 	}
 
 
@@ -1929,8 +1931,8 @@ public class Menu : MonoBehaviour {
 		if (PlayerPrefs.HasKey ("FalcondonTourist")) {
 			Social.ReportProgress ("ACHIEVEMENT_ID_TOURIST_LONDON", 100.0f, (bool success) => {PlayerPrefs.SetString("FalcondonTourist","Reported");});
 		}
-		if (PlayerPrefs.HasKey ("EmorelaTourist")) {
-			Social.ReportProgress ("ACHIEVEMENT_ID_TOURIST_ROME", 100.0f, (bool success) => {PlayerPrefs.SetString("EmorelaTourist","Reported");});
+		if (PlayerPrefs.HasKey ("Emorelatourist")) {
+			Social.ReportProgress ("ACHIEVEMENT_ID_TOURIST_ROME", 100.0f, (bool success) => {PlayerPrefs.SetString("Emorelatourist","Reported");});
 		}
 		if (PlayerPrefs.HasKey ("Aytattya")) {
 			Social.ReportProgress ("ACHIEVEMENT_ID_AYUTTHAYA_PAGODA", 100.0f, (bool success) => {PlayerPrefs.SetString("Aytattya","Reported");});

@@ -149,13 +149,13 @@ public class menuCylinder : MonoBehaviour
                 }
             }
         }
-        // The mouse path casts the ray left over from the previous frame, because it is not
-        // rebuilt here.
+        // The mouse path casts a ray built at the pointer, as the touch path does.
         if (UnityEngine.Input.GetMouseButtonDown(0) && !this.started)
         {
             this.started = true;
             this.downpoint = new UnityEngine.Vector3(this.downx, this.downy, 0f);
             this.started = true;
+            this.ray = this._cameraMain.ScreenPointToRay(new UnityEngine.Vector3(this.downx, this.downy, 10f));
             if (UnityEngine.Physics.Raycast(this.ray, out this.hit))
             {
                 string str2 = string.Empty;

@@ -1052,7 +1052,7 @@ public class mouseTouch : MonoBehaviour
         {
          Social.ReportProgress("YOUR_ACHIEVEMENT_ID_4", 100.0, (bool success) =>
           {
-           PlayerPrefs.SetString("EmorelaTourist", "Reported");
+           PlayerPrefs.SetString("Emorelatourist", "Reported");
           });
         }
         PlayerPrefs.Save();

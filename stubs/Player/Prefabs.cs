@@ -19,10 +19,25 @@ namespace Player
 			foreach (string n in Textures) Resources.Register(n, new Texture2D(1, 1));
 			foreach (string n in Sounds) Resources.Register(n, new AudioClip());
 			Resources.Register("font", new Font());
+			foreach (string n in Rivals) Resources.Register(n, Rival(n));
 			RegisterPrefabs();
 		}
 
+		/// <summary>The rivals' (and the menu preview's) vehicles.</summary>
+		internal static readonly string[] Rivals = { "crow", "apache", "drone", "spider", "balloon", "globalhawk", "jetman" };
+
 		static partial void RegisterPrefabs();
+
+		/// <summary>A vehicle: the rival's AI and mover, a body that does not fall, a sound, and a tinted model child.</summary>
+		static GameObject Rival(string name)
+		{
+			GameObject go = Prefab(name, "enemy", typeof(enemy), typeof(Mover), typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
+			go.GetComponent<Rigidbody>().useGravity = false;
+			go.GetComponent<SphereCollider>().radius = 2f;
+			var model = new GameObject(name + " model", typeof(MeshRenderer), typeof(SkinnedMeshRenderer));
+			model.transform.parent = go.transform;
+			return go;
+		}
 
 		/// <summary>A prefab: an inactive object, kept out of the scene once registered.</summary>
 		internal static GameObject Prefab(string name, string tag, params Type[] components)

@@ -31,10 +31,7 @@ namespace Player
 					case "--scene": scene = int.TryParse(v, out int n) ? n : Scenes.Index(v); break;
 					case "--prefs": prefs = v; break;
 					case "--seed": UnityEngine.Random.Seed(int.Parse(v)); break;
-					case "--player":
-						PlayGamesSettings.PlayerId = v.Split(':')[0];
-						PlayGamesSettings.DisplayName = v.Contains(':') ? v.Substring(v.IndexOf(':') + 1) : v;
-						break;
+					case "--player": PlayGamesSettings.SetPlayer(v); break;
 					case "--room": PlayGamesSettings.RoomFolder = v; break;
 					default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 				}
@@ -60,6 +57,8 @@ namespace Player
 		internal static void Start(int scene)
 		{
 			Scenes.Register();
+			// The pointer starts mid-screen, as a desktop player's does, not on an edge that turns a level's camera.
+			Input.SetMouse(new Vector2(Screen.width / 2f, Screen.height / 2f));
 			Engine.LoadNow(scene, false);
 			RunFrames(1);
 		}
@@ -152,6 +151,7 @@ namespace Player
 					if (s.z > 0) line += " screen (" + Mathf.RoundToInt(s.x) + ", " + Mathf.RoundToInt(Screen.height - s.y) + ")";
 				}
 				Renderer r = go.GetComponent<Renderer>();
+				if (!r) r = go.GetComponentInChildren<Renderer>();
 				if (r && r.sharedMaterial != null) line += " colour " + r.sharedMaterial.color;
 				tile t = go.GetComponent<tile>();
 				if (t) line += " tile " + t.id + " owner '" + t.controlledBy + "'" + (t.mine ? " mine" : "");

@@ -30,7 +30,8 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public void SetPixels(Color[] colors) { colors.CopyTo(pixels, 0); }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+		// Coordinates outside the texture repeat, as with Unity's default wrap mode.
+		public void SetPixel(int x, int y, Color c) { pixels[(y % height + height) % height * width + (x % width + width) % width] = c; }
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void Apply() { }
 		internal override Object CloneAsset() { var copy = (Texture2D)base.CloneAsset(); copy.pixels = (Color[])pixels.Clone(); return copy; }
