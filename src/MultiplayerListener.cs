@@ -453,16 +453,16 @@ public class MultiplayerListener : RealTimeMultiplayerListener
             case (int)ReceivePacketOpCode.shoot:
 
 
-                // Shoot packets carry position first (x, y, z) and then four rotation floats. The
-                // four floats go to the Quaternion constructor as x, y, z, w.
-                float posori3 = r.ReadSingle();
-                float posori4 = r.ReadSingle();
-                float posori5 = r.ReadSingle();
-
+                // Shoot packets carry the rotation first (w, x, y, z) and then the position (x, y, z),
+                // as broadcastShoot writes them. The Quaternion constructor takes x, y, z, w.
+                float dir3 = r.ReadSingle();
                 float dir0 = r.ReadSingle();
                 float dir1 = r.ReadSingle();
                 float dir2 = r.ReadSingle();
-                float dir3 = r.ReadSingle();
+
+                float posori3 = r.ReadSingle();
+                float posori4 = r.ReadSingle();
+                float posori5 = r.ReadSingle();
 
                 recieveshoot(new Vector3(posori3, posori4, posori5), new Quaternion (dir0,dir1,dir2,dir3));
                 break;
@@ -532,7 +532,7 @@ public class MultiplayerListener : RealTimeMultiplayerListener
                 {
                     gameState = GameObject.FindWithTag("GameController");
                 }
-                gameState.SendMessage("recieveRequestRestart", senderId, SendMessageOptions.DontRequireReceiver);
+                gameState.SendMessage("recieveRequestEndscore", senderId, SendMessageOptions.DontRequireReceiver);
                 break;
 
 		case (int)ReceivePacketOpCode.EmptyTiles:
@@ -630,9 +630,7 @@ public class MultiplayerListener : RealTimeMultiplayerListener
     {
         if (player == null)
         {
-            // This looks up the GameController tag, not Player, so the cached player field can end
-            // up holding the game controller object.
-            player = GameObject.FindWithTag("GameController");
+            player = GameObject.FindWithTag("Player");
         }
         player.SendMessage("recievehitbymissile", SendMessageOptions.DontRequireReceiver);
     }

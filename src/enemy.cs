@@ -70,6 +70,7 @@ public class enemy : MonoBehaviour {
         }
 		mode=Enemystate.random; 
         scout();
+        StartCoroutine(newmode());
 
 	}
     
@@ -145,7 +146,7 @@ public class enemy : MonoBehaviour {
                 // The colour is set just before the message so the building takes this opponent's
                 // colour.
                 player.GetComponent<mouseTouch>().foreginColor = gamerColor;
-                player.SendMessage("buildMosque", c.gameObject.transform, SendMessageOptions.DontRequireReceiver);
+                player.SendMessage("buildMosque", c.gameObject.transform.position, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

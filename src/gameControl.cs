@@ -1128,7 +1128,7 @@ public class gameControl : MonoBehaviour
 
 
 		adObject = new GameObject();
-		adObject.AddComponent<adController>();
+		adObject.AddComponent<adController>().googleAnalytics = adObject.AddComponent<GoogleAnalyticsV3>();
 		adObject.tag = "ad";
 
 		if(player.GetComponent<mouseTouch>().enemiesShot >= 1){ 
@@ -1150,6 +1150,8 @@ public class gameControl : MonoBehaviour
 		player = GameObject.FindGameObjectWithTag ("Player");
 		StopCoroutine("distributeEnergy"); 
 		StopCoroutine("countRooftiles"); 
+		StopCoroutine("uppdateRooftiles"); 
+		StopCoroutine("Countdown"); 
 		player.GetComponent<mouseTouch>().displayControls = false; 
 		player.GetComponent<mouseTouch>().enabled=false;
 		if(!player.GetComponent<mouseTouch>().isMouseControlled){ 
@@ -1750,8 +1752,20 @@ public class gameControl : MonoBehaviour
 		player.GetComponent<mouseTouch>().addSphere(rooftiles.ElementAt(id));
 	}
 	
+	/// <summary>
+	/// Five spiders land on random roof tiles as figures only, their AI and collider off as in
+	/// mouseTouch.spiderBite, and each is removed by killSpiders 10 to 15 s later.
+	/// </summary>
 	public void spiderNightmare(){ 
-		
+		GameObject[] rooftiles = GameObject.FindGameObjectsWithTag("tak"); 
+		for(int i = 0; i < 5; i++){ 
+			Transform roof = rooftiles[Random.Range(0, rooftiles.Length)].transform; 
+			GameObject spider = Instantiate(Resources.Load("spider"), roof.position, roof.rotation) as GameObject; 
+			spider.GetComponent<SphereCollider>().enabled = false; 
+			spider.GetComponent<enemy>().enabled = false; 
+			spider.GetComponent<Mover>().targets = Mover.Targets.Manual; 
+			StartCoroutine("killSpiders", spider); 
+		}
 	}
 	
 	
@@ -1857,7 +1871,7 @@ public class gameControl : MonoBehaviour
 			multiplayercolor.Add(id, tmpColor); 
 		}
 		
-		if(!playerColorCount.ContainsKey(id)){ 
+		if(!playerColorCount.ContainsKey(tmpColor.ToString())){ 
 			playerColorCount.Add(tmpColor.ToString(), 0); 
 		}
 		
@@ -1996,7 +2010,7 @@ public class gameControl : MonoBehaviour
 	}
 
 	public void recievedmylevel(string[] objecs){ 
-		string id = objecs[1]; 
+		string id = objecs[0]; 
 		int level = int.Parse(objecs[1]); 
 		int mylevel = levelManager.getInstance().getLevel(); 
 		if(level != mylevel){ // disable if its not on my level 

@@ -1152,9 +1152,9 @@ public class mouseTouch : MonoBehaviour
  public void multiExplosion(Vector3 position)
  {
   GameObject sphere = Instantiate(Resources.Load("Explosion"), position, _cameraTransform.rotation) as GameObject;
-  // Roofs, houses and cars around a point 200 units above the blast get rigidbodies and fall. On
-  // the globe they are left as they are so that they stay on the planet.
-  Collider[] hitColliders = Physics.OverlapSphere(position + new Vector3(0, 200, 0), 100f);
+  // Roofs, houses and cars within 100 units of the blast get rigidbodies and fall. On the globe
+  // they are left as they are so that they stay on the planet.
+  Collider[] hitColliders = Physics.OverlapSphere(position, 100f);
   foreach (Collider hitCollider in hitColliders)
   {
    if (hitCollider.tag == "tak" || hitCollider.tag == "hus" || hitCollider.tag == "car")

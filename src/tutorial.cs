@@ -354,7 +354,7 @@ public class tutorial : MonoBehaviour
 			StopCoroutine ("showSubtitles");
 			subtitles.Clear ();
 
-
+			subtitles.Push (string.Empty);
 			subtitles.Push (string.Empty);
 			subtitles.Push ("Generally high buildings, famous landmarks and seafront location gives a high revenue.");
 			subtitles.Push ("But all buildings don't give the same revenue.");

@@ -54,10 +54,12 @@ namespace UnityEngine
 		/// <summary>What this source played last (a blank stand-in makes no sound).</summary>
 		internal AudioClip playing;
 		internal int plays;
-		public bool isPlaying { get { return playing != null; } }
-		public void Play() { playing = clip; plays++; }
+		float ends;
+		/// <summary>A clip plays for its length (a looping one until stopped).</summary>
+		public bool isPlaying { get { return playing != null && (loop || Time.time < ends); } }
+		public void Play() { PlayOneShot(clip); }
 		public void Stop() { playing = null; }
-		public void PlayOneShot(AudioClip c) { playing = c; plays++; }
+		public void PlayOneShot(AudioClip c) { playing = c; plays++; ends = Time.time + (c != null ? c.length : 0f); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 	}
 
