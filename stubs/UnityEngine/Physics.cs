@@ -299,6 +299,17 @@ namespace UnityEngine
             }
             List<Sphere> spheres = Spheres();
             var impact = new Dictionary<Rigidbody, Vector3>(new RefComparer<Rigidbody>());
+            // Each collider's kept contacts, as places in the sphere list (in list order), so a body looks only at those.
+            var place = new Dictionary<Collider, int>(new RefComparer<Collider>());
+            for (int i = 0; i < spheres.Count; i++) place[spheres[i].c] = i;
+            var kept = new Dictionary<Collider, List<int>>(new RefComparer<Collider>());
+            foreach ((Collider a, Collider b) in contacts)
+                if (place.TryGetValue(b, out int at))
+                {
+                    if (!kept.TryGetValue(a, out List<int> list)) kept[a] = list = new List<int>();
+                    list.Add(at);
+                }
+            foreach (List<int> list in kept.Values) list.Sort();
 
             foreach (Rigidbody rb in bodies)
             {
@@ -325,9 +336,10 @@ namespace UnityEngine
                 float r0 = own.WorldRadius();
 
                 // Contacts kept from the last step: no moving further into them (slide along).
-                foreach (Sphere s in spheres)
+                foreach (int at in kept.TryGetValue(own, out List<int> touching) ? touching : new List<int>())
                 {
-                    if (Same(s.c, own, tr) || !contacts.Contains((own, s.c))) continue;
+                    Sphere s = spheres[at];
+                    if (Same(s.c, own, tr)) continue;
                     Vector3 n = Normal(c0 - s.centre);
                     float into = Vector3.Dot(v, n);
                     if (into < 0f) v = v - n * into;
@@ -337,11 +349,14 @@ namespace UnityEngine
                 Vector3 d = v * dt;
                 float bestT = float.PositiveInfinity, bestDepth = -1f;
                 Vector3 stopAt = c0;
+                float reach = r0 + d.magnitude;
                 foreach (Sphere s in spheres)
                 {
+                    // Spheres out of this step's reach are passed over first, cheaply.
+                    Vector3 f = c0 - s.centre;
+                    if (f.sqrMagnitude > (reach + s.radius) * (reach + s.radius)) continue;
                     if (Same(s.c, own, tr) || contacts.Contains((own, s.c))) continue;
                     float R = r0 + s.radius;
-                    Vector3 f = c0 - s.centre;
                     float cc = Vector3.Dot(f, f) - R * R;
                     if (cc <= 0f)
                     {
@@ -379,7 +394,7 @@ namespace UnityEngine
 
                 // Keep this body's own spheres current for the bodies after it.
                 for (int i = 0; i < spheres.Count; i++)
-                    if (spheres[i].c.gameObject == rb.gameObject)
+                    if (ReferenceEquals(spheres[i].c.gameObject, rb.gameObject))
                     {
                         Sphere s = spheres[i];
                         s.centre = s.c.WorldCentre();
@@ -400,9 +415,9 @@ namespace UnityEngine
                 float r0 = own.WorldRadius();
                 foreach (Sphere s in spheres)
                 {
-                    if (Same(s.c, own, rb.transform)) continue;
                     float R = r0 + s.radius;
                     if ((c0 - s.centre).sqrMagnitude > (R + 1e-3f * R + 1e-4f) * (R + 1e-3f * R + 1e-4f)) continue;
+                    if (Same(s.c, own, rb.transform)) continue;
                     if (now.Contains((own, s.c))) continue;
                     now.Add((own, s.c));
                     now.Add((s.c, own));

@@ -109,10 +109,13 @@ namespace Game.Tests
 			bob.Send(97, 12);
 			Harness.Do("wait 0.2");
 			Assert.Equal(12, Application.loadedLevel);
+			// Bob leaves: Alice is back in the menu.
 			bob.Client.LeaveRoom();
+			Harness.Do("wait 0.2");
+			Assert.Equal(0, Application.loadedLevel);
 
 			// Alice invites (master), Bob accepts: she sends her level and loads it.
-			Harness.Do("key escape", "wait 0.2", "click 243 197", "click 1085 547", "wait 0.2");
+			Harness.Do("click 243 197", "click 1085 547", "wait 0.2");
 			Assert.True(levelManager.getInstance().getMaster());
 			string id = PlayGamesPlatform.Instance.RealTime.RoomId;
 			bob.Client.AcceptInvitation(id, bob);
