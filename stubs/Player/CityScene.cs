@@ -20,7 +20,7 @@ namespace Player
 
 		static partial void City(int level)
 		{
-			RoofMaterial = new Material { name = "roof", color = new Color(0.5f, 0.5f, 0.5f, 1f) };
+			RoofMaterial = new Material { name = "roof", color = new Color(0.8f, 0.8f, 0.8f, 1f) };
 			Make("Sun", "sun", new Vector3(0f, 800f, 0f), typeof(Light)).transform.rotation = Quaternion.Euler(50f, 30f, 0f);
 			GameObject water = Make("Water", "water", new Vector3(0f, -1f, 0f), typeof(MeshRenderer));
 			water.transform.localScale = new Vector3(4000f, 1f, 4000f);

@@ -310,6 +310,12 @@ namespace UnityEngine
                     list.Add(at);
                 }
             foreach (List<int> list in kept.Values) list.Sort();
+            var grid = new Grid(spheres);
+            // Each body's own spheres, kept current as it moves for the bodies after it.
+            var ownSpheres = new Dictionary<GameObject, List<int>>(new RefComparer<GameObject>());
+            foreach (Rigidbody rb in bodies) ownSpheres[rb.gameObject] = new List<int>();
+            for (int i = 0; i < spheres.Count; i++)
+                if (ownSpheres.TryGetValue(spheres[i].c.gameObject, out List<int> mine)) mine.Add(i);
 
             foreach (Rigidbody rb in bodies)
             {
@@ -329,17 +335,17 @@ namespace UnityEngine
                 rb.angularVelocity = w;
                 if (w.sqrMagnitude > 0f) tr.rotation = Quaternion.Euler(w * (dt * Rad2Deg)) * tr.rotation;
 
-                Collider own = PrimaryCollider(rb.gameObject);
-                if (own == null) { rb.velocity = v; tr.position = tr.position + v * dt; continue; }
+                Collider self = PrimaryCollider(rb.gameObject);
+                if (self == null) { rb.velocity = v; tr.position = tr.position + v * dt; continue; }
 
-                Vector3 c0 = own.WorldCentre();
-                float r0 = own.WorldRadius();
+                Vector3 c0 = self.WorldCentre();
+                float r0 = self.WorldRadius();
 
                 // Contacts kept from the last step: no moving further into them (slide along).
-                foreach (int at in kept.TryGetValue(own, out List<int> touching) ? touching : new List<int>())
+                foreach (int at in kept.TryGetValue(self, out List<int> touching) ? touching : new List<int>())
                 {
                     Sphere s = spheres[at];
-                    if (Same(s.c, own, tr)) continue;
+                    if (Same(s.c, self, tr)) continue;
                     Vector3 n = Normal(c0 - s.centre);
                     float into = Vector3.Dot(v, n);
                     if (into < 0f) v = v - n * into;
@@ -350,12 +356,13 @@ namespace UnityEngine
                 float bestT = float.PositiveInfinity, bestDepth = -1f;
                 Vector3 stopAt = c0;
                 float reach = r0 + d.magnitude;
-                foreach (Sphere s in spheres)
+                foreach (int at in grid.Near(c0, reach))
                 {
+                    Sphere s = spheres[at];
                     // Spheres out of this step's reach are passed over first, cheaply.
                     Vector3 f = c0 - s.centre;
                     if (f.sqrMagnitude > (reach + s.radius) * (reach + s.radius)) continue;
-                    if (Same(s.c, own, tr) || contacts.Contains((own, s.c))) continue;
+                    if (Same(s.c, self, tr) || contacts.Contains((self, s.c))) continue;
                     float R = r0 + s.radius;
                     float cc = Vector3.Dot(f, f) - R * R;
                     if (cc <= 0f)
@@ -393,17 +400,18 @@ namespace UnityEngine
                 }
 
                 // Keep this body's own spheres current for the bodies after it.
-                for (int i = 0; i < spheres.Count; i++)
-                    if (ReferenceEquals(spheres[i].c.gameObject, rb.gameObject))
-                    {
-                        Sphere s = spheres[i];
-                        s.centre = s.c.WorldCentre();
-                        spheres[i] = s;
-                    }
+                foreach (int i in ownSpheres[rb.gameObject])
+                {
+                    Sphere s = spheres[i];
+                    s.centre = s.c.WorldCentre();
+                    spheres[i] = s;
+                    grid.Add(i, s);
+                }
             }
 
             // Contacts now, and messages for the new ones.
             spheres = Spheres();
+            grid = new Grid(spheres);
             var now = new HashSet<(Collider, Collider)>(new PairComparer());
             var messages = new List<(GameObject, Collision)>();
             foreach (Rigidbody rb in bodies)
@@ -413,8 +421,9 @@ namespace UnityEngine
                 if (own == null) continue;
                 Vector3 c0 = own.WorldCentre();
                 float r0 = own.WorldRadius();
-                foreach (Sphere s in spheres)
+                foreach (int at in grid.Near(c0, r0 * 1.001f + 1e-4f))
                 {
+                    Sphere s = spheres[at];
                     float R = r0 + s.radius;
                     if ((c0 - s.centre).sqrMagnitude > (R + 1e-3f * R + 1e-4f) * (R + 1e-3f * R + 1e-4f)) continue;
                     if (Same(s.c, own, rb.transform)) continue;
@@ -445,6 +454,51 @@ namespace UnityEngine
             foreach ((GameObject go, Collision col) in messages)
                 if (go != null && !go.destroyed && go.activeInHierarchy)
                     go.SendMessage("OnCollisionEnter", col, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>Spheres by cells of space, so a body looks only at those near it (very large ones are always looked at).</summary>
+        sealed class Grid
+        {
+            const float Cell = 20f, Large = 400f;
+            readonly Dictionary<(int, int, int), List<int>> cells = new Dictionary<(int, int, int), List<int>>();
+            readonly List<int> large = new List<int>();
+            readonly List<Sphere> spheres;
+
+            public Grid(List<Sphere> spheres)
+            {
+                this.spheres = spheres;
+                for (int i = 0; i < spheres.Count; i++) Add(i, spheres[i]);
+            }
+
+            static int C(float v) { return (int)Mathf.Floor(v / Cell); }
+
+            public void Add(int i, Sphere s)
+            {
+                if (s.radius > Large) { if (!large.Contains(i)) large.Add(i); return; }
+                for (int x = C(s.centre.x - s.radius); x <= C(s.centre.x + s.radius); x++)
+                    for (int y = C(s.centre.y - s.radius); y <= C(s.centre.y + s.radius); y++)
+                        for (int z = C(s.centre.z - s.radius); z <= C(s.centre.z + s.radius); z++)
+                        {
+                            if (!cells.TryGetValue((x, y, z), out List<int> list)) cells[(x, y, z)] = list = new List<int>();
+                            if (list.Count == 0 || list[list.Count - 1] != i) list.Add(i);
+                        }
+            }
+
+            /// <summary>Places of the spheres whose cells meet the box around c, in list order (as a plain scan meets them).</summary>
+            public List<int> Near(Vector3 c, float r)
+            {
+                var found = new HashSet<int>(large);
+                if (C(c.x + r) - C(c.x - r) > 64 || C(c.y + r) - C(c.y - r) > 64 || C(c.z + r) - C(c.z - r) > 64)
+                    for (int i = 0; i < spheres.Count; i++) found.Add(i);
+                else
+                    for (int x = C(c.x - r); x <= C(c.x + r); x++)
+                        for (int y = C(c.y - r); y <= C(c.y + r); y++)
+                            for (int z = C(c.z - r); z <= C(c.z + r); z++)
+                                if (cells.TryGetValue((x, y, z), out List<int> list)) found.UnionWith(list);
+                var near = new List<int>(found);
+                near.Sort();
+                return near;
+            }
         }
 
         // Whether other is the body's own collider or one on its object or below it.
