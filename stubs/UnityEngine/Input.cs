@@ -71,7 +71,6 @@ namespace UnityEngine
 				default: return -1;
 			}
 		}
-		public static bool GetButton(string name) { return GetMouseButton(ButtonOf(name)); }
 		public static bool GetButtonDown(string name) { return GetMouseButtonDown(ButtonOf(name)); }
 		public static bool GetButtonUp(string name) { return GetMouseButtonUp(ButtonOf(name)); }
 
@@ -95,7 +94,6 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return frameTouches.ToArray(); } }
 		public static int touchCount { get { return frameTouches.Count; } }
-		public static Touch GetTouch(int index) { return frameTouches[index]; }
 
 		// ---- key names: Unity's GetKey names; KeyCode names map to the same keys ----
 

@@ -66,7 +66,7 @@ namespace UnityEngine
         public bool freezeRotation { get; set; }
 
         // Forces gathered since the last step: accel is multiplied by dt there, velChange is not.
-        internal Vector3 accel, velChange, angAccel, angChange;
+        internal Vector3 accel, velChange;
 
         float Mass => Mathf.Max(mass, 1e-7f);
 
@@ -86,17 +86,6 @@ namespace UnityEngine
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
         public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeForce(new Vector3(x, y, z), mode); }
 
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: angAccel = angAccel + torque / Mass; break;
-                case ForceMode.Acceleration: angAccel = angAccel + torque; break;
-                case ForceMode.Impulse: angChange = angChange + torque / Mass; break;
-                default: angChange = angChange + torque; break;
-            }
-        }
 
         /// <summary>Pushes away from position; the force falls off linearly to nothing at radius
         /// (distance measured to the body's collider surface). upwardsModifier lowers the
@@ -328,9 +317,8 @@ namespace UnityEngine
                 v = v * Mathf.Max(0f, 1f - rb.drag * dt);
                 rb.accel = rb.velChange = Vector3.zero;
 
-                Vector3 w = rb.angularVelocity + rb.angAccel * dt + rb.angChange;
+                Vector3 w = rb.angularVelocity;
                 w = w * Mathf.Max(0f, 1f - AngularDrag * dt);
-                rb.angAccel = rb.angChange = Vector3.zero;
                 if (rb.freezeRotation) w = Vector3.zero;
                 rb.angularVelocity = w;
                 if (w.sqrMagnitude > 0f) tr.rotation = Quaternion.Euler(w * (dt * Rad2Deg)) * tr.rotation;
