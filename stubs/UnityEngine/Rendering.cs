@@ -58,7 +58,6 @@ namespace UnityEngine
 		/// <summary>A clip plays for its length (a looping one until stopped).</summary>
 		public bool isPlaying { get { return playing != null && (loop || Time.time < ends); } }
 		public void Play() { PlayOneShot(clip); }
-		public void Stop() { playing = null; }
 		public void PlayOneShot(AudioClip c) { playing = c; plays++; ends = Time.time + (c != null ? c.length : 0f); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 	}

@@ -22,8 +22,6 @@ namespace UnityEngine
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static bool autorotateToPortrait { get; set; } = true;
 		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
 
 		internal static void Set(int width, int height)
 		{

@@ -48,7 +48,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		}
 
 		public string RoomId { get { return mRoom == null ? null : Path.GetFileName(mRoom); } }
-		public bool IsConnected { get { return mConnected; } }
 
 		public void CreateQuickGame(int minOpponents, int maxOpponents, int variant, RealTimeMultiplayerListener listener)
 		{
