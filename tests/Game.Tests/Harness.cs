@@ -18,6 +18,9 @@ namespace Game.Tests
 			Input.Reset();
 			PlayerPrefs.Reset(prefsFile);
 			UnityEngine.Random.Seed(seed);
+			// A new program starts signed out of Play Games.
+			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+			Social.Active = null;
 			Log.Clear();
 			Engine.log = Log.Add;
 			Program.fast = true;
