@@ -12,15 +12,11 @@ namespace Player
 		const float Block = 80f;
 		const int Grid = 10;
 
-		/// <summary>The colour of unclaimed roof tiles, shared by every tile as gameControl.emptyColor.</summary>
-		internal static Material RoofMaterial;
-
 		/// <summary>Levels with scrap cars around their parking spots.</summary>
 		static readonly int[] CarLevels = { 1, 3, 6, 8, 9, 12, 14, 17, 18, 19, 23 };
 
 		static partial void City(int level)
 		{
-			RoofMaterial = new Material { name = "roof", color = new Color(0.8f, 0.8f, 0.8f, 1f) };
 			Make("Sun", "sun", new Vector3(0f, 800f, 0f), typeof(Light)).transform.rotation = Quaternion.Euler(50f, 30f, 0f);
 			GameObject water = Make("Water", "water", new Vector3(0f, -1f, 0f), typeof(MeshRenderer));
 			water.transform.localScale = new Vector3(4000f, 1f, 4000f);
@@ -43,7 +39,7 @@ namespace Player
 						GameObject statue = Make("Statue", "statue", at + new Vector3(0f, 20f, 0f), typeof(MeshRenderer), typeof(SphereCollider));
 						statue.GetComponent<SphereCollider>().radius = 20f;
 					}
-					else House(at, 30f + 10f * ((i * 7 + j * 3) % 3), HouseSide, RoofMaterial, (i * Grid + j) % 9 == 4 ? 25 : 0);
+					else House(at, 30f + 10f * ((i * 7 + j * 3) % 3), HouseSide, emptyTile, (i * Grid + j) % 9 == 4 ? 25 : 0);
 					if (i % 3 == 1 && j % 3 == 1) Make("Parkering", "Parkering", at + new Vector3(Block / 2f, 0.5f, Block / 2f));
 				}
 
@@ -85,7 +81,7 @@ namespace Player
 			GameObject control = Make("Game controller", "GameController", Vector3.zero, typeof(gameControl));
 			gameControl game = control.GetComponent<gameControl>();
 			game.vulcano = crater;
-			game.emptyColor = RoofMaterial;
+			game.emptyColor = emptyTile;
 			game.minX = game.minZ = -half;
 			game.maxX = game.maxZ = half;
 			game.fon = Resources.Load("font") as Font;

@@ -7,7 +7,7 @@ namespace Player
 	internal static partial class Scenes
 	{
 		/// <summary>The colour of unclaimed roof tiles, shared by the tiles and gameControl.</summary>
-		static Material emptyTile;
+		static readonly Material emptyTile = new Material { name = "empty", color = new Color(0.8f, 0.8f, 0.8f, 1f) };
 
 		/// <summary>
 		/// The level's own objects: level manager, game controller, sun, camel, the spawn control with its spawn points, and
@@ -15,7 +15,6 @@ namespace Player
 		/// </summary>
 		internal static GameObject Level(float pitch, float low, float high, params Vector3[] spawns)
 		{
-			emptyTile = new Material { name = "empty", color = new Color(0.8f, 0.8f, 0.8f, 1f) };
 			Make("levelManager", "Untagged", Vector3.zero, typeof(levelManager));
 			gameControl gc = Make("GameController", "GameController", Vector3.zero, typeof(gameControl)).GetComponent<gameControl>();
 			gc.emptyColor = emptyTile;
