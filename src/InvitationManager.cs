@@ -2,24 +2,15 @@ using GooglePlayGames;
 using GooglePlayGames.BasicApi.Multiplayer;
 
 /// <summary>
-/// Listens for multiplayer invitations and keeps the last one received. Menu.Start calls Setup.
+/// Listens for multiplayer invitations. Menu.Start calls Setup.
 /// </summary>
 public class InvitationManager
 {
 	private static InvitationManager sInstance = new InvitationManager();
-	private Invitation mInvitation = null;
 
 	public static InvitationManager Instance
 	{
 		get { return sInstance; }
-	}
-
-	/// <summary>
-	/// The last invitation received, or null.
-	/// </summary>
-	public Invitation LastInvitation
-	{
-		get { return mInvitation; }
 	}
 
 	/// <summary>
@@ -32,6 +23,5 @@ public class InvitationManager
 
 	private void OnInvitationReceived(Invitation invitation, bool shouldAutoAccept)
 	{
-		mInvitation = invitation;
 	}
 }

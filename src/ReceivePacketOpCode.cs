@@ -22,7 +22,7 @@ public enum ReceivePacketOpCode
 	removeSpider = 30,
 	/// <summary>broadcastHitByMissile, to the participant hit.</summary>
 	enemyHit = 33,
-	/// <summary>broadcastShoot: x, y, z, then the rotation.</summary>
+	/// <summary>broadcastShoot: the rotation (w, x, y, z), then x, y, z.</summary>
 	shoot = 1,
 	/// <summary>broadcastAddSphere: r, g, b, x, y, z.</summary>
 	addSphere = 18,
@@ -42,7 +42,7 @@ public enum ReceivePacketOpCode
 	requestVehicle = 99,
 	/// <summary>broadcastRequestEndcore.</summary>
 	aRequestRestart = 11,
-	/// <summary>broadcastEmptyTiles: tile id.</summary>
+	/// <summary>broadcastEmptyTiles: the count of empty tiles.</summary>
 	EmptyTiles = 12,
 	/// <summary>broadcastMylevel: level.</summary>
 	Level = 13

@@ -6,11 +6,9 @@ public class GoogleAnalyticsV3 : MonoBehaviour
 {
 	/// <summary>Hits logged and not yet dispatched.</summary>
 	public List<string> pendingHits = new List<string>();
-	public bool sessionStarted;
 
 	public void StartSession()
 	{
-		sessionStarted = true;
 		Debug.Log("Analytics: session started");
 	}
 

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, LinuxPlayer, IPhonePlayer, Android }
+	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
 
 	public static class Application
 	{

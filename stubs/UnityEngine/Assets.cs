@@ -37,12 +37,9 @@ namespace UnityEngine
 		internal override Object CloneAsset() { var copy = (Texture2D)base.CloneAsset(); copy.pixels = (Color[])pixels.Clone(); return copy; }
 	}
 
-	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
+	public enum TextureFormat { ARGB32 = 5 }
 
-	public class UnityException : Exception
-	{
-		public UnityException(string message) : base(message) { }
-	}
+	public class UnityException : Exception { }
 
 	public class AudioClip : Object
 	{
@@ -51,10 +48,7 @@ namespace UnityEngine
 
 	public class Font : Object { }
 
-	public class TextAsset : Object
-	{
-		public string text = "";
-	}
+	public class TextAsset : Object { }
 
 	public class Mesh : Object
 	{

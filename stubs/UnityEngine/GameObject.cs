@@ -56,7 +56,6 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c); }
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => (c as Object)); }
 		public T[] GetComponents<T>() { return components.OfType<T>().Where(c => (c as Object)).ToArray(); }
 

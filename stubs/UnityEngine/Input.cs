@@ -4,29 +4,25 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Ended, Canceled }
 
 	public struct Touch
 	{
 		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		A = 97, Z = 122,
 		Delete = 127,
 		KeypadEnter = 271,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
 		Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		F1 = 282, F12 = 293,
 		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
 		Menu = 319,
 		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
@@ -39,15 +35,13 @@ namespace UnityEngine
 		{
 			public EventType type;
 			public Vector2 position;
-			public int button;
 		}
 
 		static Vector2 mouse;
 		static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
-		static readonly HashSet<string> keysHeld = new HashSet<string>(), keysDown = new HashSet<string>(), keysUp = new HashSet<string>();
+		static readonly HashSet<string> keysHeld = new HashSet<string>(), keysDown = new HashSet<string>();
 		static float scroll;
 		static readonly List<Touch> frameTouches = new List<Touch>();
-		static readonly Dictionary<int, Vector2> lastTouch = new Dictionary<int, Vector2>();
 		internal static readonly List<MouseEvent> events = new List<MouseEvent>();
 
 		// As on a phone: the first finger also presses and releases mouse button 0.
@@ -75,11 +69,7 @@ namespace UnityEngine
 		public static bool GetButtonUp(string name) { return GetMouseButtonUp(ButtonOf(name)); }
 
 		public static bool GetKey(string name) { return keysHeld.Contains(KeyName(name)); }
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(KeyName(key)); }
-		public static bool GetKeyDown(string name) { return keysDown.Contains(KeyName(name)); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(KeyName(key)); }
-		public static bool GetKeyUp(string name) { return keysUp.Contains(KeyName(name)); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(KeyName(key)); }
 
 		public static float GetAxis(string axis)
 		{
@@ -154,7 +144,7 @@ namespace UnityEngine
 			mouse = posFromBottomLeft;
 			if (moved)
 				for (int b = 0; b < 3; b++)
-					if (held[b]) { events.Add(new MouseEvent { type = EventType.MouseDrag, position = mouse, button = b }); break; }
+					if (held[b]) { events.Add(new MouseEvent { type = EventType.MouseDrag, position = mouse }); break; }
 		}
 
 		// Presses mouse button b (0 left, 1 right, 2 middle) at the current pointer; nothing if already held.
@@ -163,7 +153,7 @@ namespace UnityEngine
 			if (b < 0 || b > 2 || held[b]) return;
 			held[b] = true;
 			down[b] = true;
-			events.Add(new MouseEvent { type = EventType.MouseDown, position = mouse, button = b });
+			events.Add(new MouseEvent { type = EventType.MouseDown, position = mouse });
 		}
 
 		// Releases mouse button b at the current pointer; nothing if not held.
@@ -172,16 +162,15 @@ namespace UnityEngine
 			if (b < 0 || b > 2 || !held[b]) return;
 			held[b] = false;
 			up[b] = true;
-			events.Add(new MouseEvent { type = EventType.MouseUp, position = mouse, button = b });
+			events.Add(new MouseEvent { type = EventType.MouseUp, position = mouse });
 		}
 
-		// A key pressed for this frame: GetKey and GetKeyDown true this frame (and GetKeyUp, as it is let go at once).
+		// A key pressed for this frame: GetKey and GetKeyDown true this frame.
 		internal static void PressKey(string name)
 		{
 			string n = KeyName(name);
 			keysHeld.Add(n);
 			keysDown.Add(n);
-			keysUp.Add(n);
 		}
 
 		// Mouse ScrollWheel axis for this frame.
@@ -193,13 +182,7 @@ namespace UnityEngine
 
 		internal static void AddTouch(Vector2 pos, TouchPhase phase, int fingerId)
 		{
-			Vector2 last;
-			Vector2 delta = new Vector2(0f, 0f);
-			if (phase != TouchPhase.Began && lastTouch.TryGetValue(fingerId, out last))
-				delta = new Vector2(pos.x - last.x, pos.y - last.y);
-			if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) lastTouch.Remove(fingerId);
-			else lastTouch[fingerId] = pos;
-			frameTouches.Add(new Touch { fingerId = fingerId, position = pos, deltaPosition = delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase });
+			frameTouches.Add(new Touch { fingerId = fingerId, position = pos, phase = phase });
 			if (fingerId != 0) return;
 			SetMouse(pos);
 			if (!simulateMouseWithTouches) return;
@@ -213,7 +196,6 @@ namespace UnityEngine
 			for (int b = 0; b < 3; b++) { down[b] = false; up[b] = false; }
 			foreach (string k in keysDown) keysHeld.Remove(k);
 			keysDown.Clear();
-			keysUp.Clear();
 			scroll = 0f;
 			frameTouches.Clear();
 			events.Clear();
@@ -225,7 +207,6 @@ namespace UnityEngine
 			EndFrame();
 			for (int b = 0; b < 3; b++) held[b] = false;
 			keysHeld.Clear();
-			lastTouch.Clear();
 			mouse = new Vector2(0f, 0f);
 		}
 	}

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
     /// <summary>A collider: to this stand-in, a bounding sphere around its object.</summary>
     public class Collider : Component
@@ -111,9 +111,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     /// <summary>What OnCollisionEnter receives: the other object of the contact.</summary>
@@ -124,17 +121,13 @@ namespace UnityEngine
         public GameObject gameObject => (object)collider != null ? collider.gameObject : null;
         public Transform transform => (object)rigidbody != null ? rigidbody.transform : (object)collider != null ? collider.transform : null;
         public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => (object)collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => (object)collider != null ? collider.Body() : null;
     }
 
     public struct LayerMask
@@ -144,10 +137,6 @@ namespace UnityEngine
         {
             { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
         };
-
-        public int value { get; set; }
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 
         public static int NameToLayer(string layerName)
         {
@@ -223,7 +212,7 @@ namespace UnityEngine
                 best = t;
                 found = true;
                 Vector3 p = origin + dir * t;
-                hitInfo = new RaycastHit { point = p, normal = Normal(p - s.centre), distance = t, collider = s.c };
+                hitInfo = new RaycastHit { point = p, collider = s.c };
             }
             return found;
         }
@@ -269,7 +258,7 @@ namespace UnityEngine
                 if (!InMask(s.c, layerMask)) continue;
                 if (!EntryDistance(origin, dir, s.centre, s.radius + radius, out float t) || t > distance) continue;
                 Vector3 n = Normal(origin + dir * t - s.centre);
-                result.Add(new RaycastHit { point = s.centre + n * s.radius, normal = n, distance = t, collider = s.c });
+                result.Add(new RaycastHit { point = s.centre + n * s.radius, collider = s.c });
             }
             return result.ToArray();
         }
@@ -287,7 +276,6 @@ namespace UnityEngine
                     if (comp is Rigidbody r && !r.destroyed && !r.isKinematic) bodies.Add(r);
             }
             List<Sphere> spheres = Spheres();
-            var impact = new Dictionary<Rigidbody, Vector3>(new RefComparer<Rigidbody>());
             // Each collider's kept contacts, as places in the sphere list (in list order), so a body looks only at those.
             var place = new Dictionary<Collider, int>(new RefComparer<Collider>());
             for (int i = 0; i < spheres.Count; i++) place[spheres[i].c] = i;
@@ -377,7 +365,6 @@ namespace UnityEngine
 
                 if (bestT <= 1f)
                 {
-                    impact[rb] = v;
                     rb.velocity = Vector3.zero;
                     tr.position = tr.position + (stopAt - c0);
                 }
@@ -421,19 +408,16 @@ namespace UnityEngine
                     if (contacts.Contains((own, s.c))) continue;
 
                     Rigidbody other = s.c.Body();
-                    Vector3 vA = impact.TryGetValue(rb, out Vector3 va) ? va : rb.velocity;
-                    Vector3 vB = other == null ? Vector3.zero : impact.TryGetValue(other, out Vector3 vb) ? vb : other.velocity;
                     Vector3 point = c0 + (s.centre - c0) * (R > 0f ? r0 / R : 0.5f);
-                    Vector3 nA = Normal(c0 - s.centre);
                     messages.Add((own.gameObject, new Collision
                     {
-                        collider = s.c, rigidbody = other, relativeVelocity = vA - vB,
-                        contacts = new[] { new ContactPoint { point = point, normal = nA, thisCollider = own, otherCollider = s.c } },
+                        collider = s.c, rigidbody = other,
+                        contacts = new[] { new ContactPoint { point = point } },
                     }));
                     messages.Add((s.c.gameObject, new Collision
                     {
-                        collider = own, rigidbody = rb, relativeVelocity = vB - vA,
-                        contacts = new[] { new ContactPoint { point = point, normal = -nA, thisCollider = s.c, otherCollider = own } },
+                        collider = own, rigidbody = rb,
+                        contacts = new[] { new ContactPoint { point = point } },
                     }));
                 }
             }

@@ -3,9 +3,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+	public enum CameraClearFlags { Skybox = 1 }
+	public enum AudioRolloffMode { Linear }
+	public enum FogMode { Linear = 1, ExponentialSquared = 3 }
 
 	public class Camera : Behaviour
 	{
@@ -77,7 +77,6 @@ namespace UnityEngine
 
 	public class GUITexture : Behaviour
 	{
-		public Texture texture;
 		public Color color = Color.gray;
 		public Rect pixelInset;
 	}
@@ -85,7 +84,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	public static class Handheld

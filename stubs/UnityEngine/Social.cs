@@ -6,8 +6,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface IUserProfile
 	{
-		string userName { get; }
-		string id { get; }
 	}
 
 	public interface ILocalUser : IUserProfile
@@ -27,8 +25,6 @@ namespace UnityEngine.SocialPlatforms
 	internal class NoSocialPlatform : ISocialPlatform, ILocalUser
 	{
 		public ILocalUser localUser { get { return this; } }
-		public string userName { get { return ""; } }
-		public string id { get { return "0"; } }
 		public bool authenticated { get { return false; } }
 
 		public void Authenticate(Action<bool> callback)

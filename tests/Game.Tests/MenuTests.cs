@@ -217,7 +217,7 @@ namespace Game.Tests
 			Boot("winPercentage", 100f, "multiplayer", "True");
 			var host = new RoomClient("host", "Host", PlayGamesSettings.RoomFolder);
 			host.CreateWithInvitationScreen(3, 3, 9, new MultiplayerListener());
-			TheMenu.OnInvitationReceived(new Invitation(host.RoomId, null, 9), true);
+			TheMenu.OnInvitationReceived(new Invitation(host.RoomId), true);
 			Harness.Do("wait 0.2");
 			Assert.Contains("\"Loading  46.6", Harness.Screen);
 			Assert.Contains("\"Cancel\"", Harness.Screen);

@@ -103,7 +103,6 @@ namespace GooglePlayGames
 		internal PlayGamesLocalUser(PlayGamesPlatform platform) { mPlatform = platform; }
 
 		public string id { get { return mId; } }
-		public string userName { get { return mName; } }
 		public bool authenticated { get { return mAuthenticated; } }
 
 		public void Authenticate(Action<bool> callback)

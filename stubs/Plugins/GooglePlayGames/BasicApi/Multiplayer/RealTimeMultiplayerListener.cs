@@ -27,15 +27,11 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
 	public class Invitation
 	{
-		public Invitation(string invitationId, Participant inviter, int variant)
+		public Invitation(string invitationId)
 		{
 			InvitationId = invitationId;
-			Inviter = inviter;
-			Variant = variant;
 		}
 
 		public string InvitationId { get; private set; }
-		public Participant Inviter { get; private set; }
-		public int Variant { get; private set; }
 	}
 }

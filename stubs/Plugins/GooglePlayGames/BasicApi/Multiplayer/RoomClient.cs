@@ -260,7 +260,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 				mHeard.Add(id);
 				string[] info = Info(dir);
 				Participant inviter = Members(dir).FirstOrDefault(p => p.ParticipantId == info[3]) ?? new Participant(info[3], info[3]);
-				Invitation invitation = new Invitation(id, inviter, int.Parse(info[0]));
+				Invitation invitation = new Invitation(id);
 				Log(PlayerId + " is invited by " + inviter + " (" + id + ")");
 				Call(() => mInvitations(invitation, false));
 			}
