@@ -317,12 +317,14 @@ namespace UnityEngine
                 Vector3 c0 = self.WorldCentre();
                 float r0 = self.WorldRadius();
 
-                // Contacts kept from the last step: no moving further into them (slide along).
+                // Contacts kept from the last step: out of any that the body was put into, and no moving further into them (slide along).
                 foreach (int at in kept.TryGetValue(self, out List<int> touching) ? touching : new List<int>())
                 {
                     Sphere s = spheres[at];
                     if (Same(s.c, self, tr)) continue;
                     Vector3 n = Normal(c0 - s.centre);
+                    float depth = r0 + s.radius - (c0 - s.centre).magnitude;
+                    if (depth > 0f) { tr.position = tr.position + n * depth; c0 = c0 + n * depth; }
                     float into = Vector3.Dot(v, n);
                     if (into < 0f) v = v - n * into;
                 }

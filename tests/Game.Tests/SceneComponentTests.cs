@@ -56,6 +56,11 @@ namespace Game.Tests
 			Assert.Same(Planet.transform, tower.transform.parent);
 			Assert.True(tower.GetComponents<sphereGravity>().Any(g => g.enabled));
 			Assert.True(Tilt(tower.transform) < 1f);
+
+			// The rivals scout the globe's valuable roofs from their spawn points and keep changing modes without running out.
+			Harness.Do("wait 40");
+			Assert.DoesNotContain(Harness.Log, l => l.Contains("Exception"));
+			Assert.All(rivals, r => Assert.True(Vector3.Distance(r.transform.position, Planet.transform.position) > 300f));
 		}
 
 		[Fact]
