@@ -16,7 +16,6 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, Z = 122,
 		Delete = 127,
 		KeypadEnter = 271,
@@ -90,7 +89,6 @@ namespace UnityEngine
 		internal static string KeyName(KeyCode key)
 		{
 			if (key >= KeyCode.A && key <= KeyCode.Z) return ((char)key).ToString();
-			if (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) return ((char)key).ToString();
 			if (key >= KeyCode.F1 && key <= KeyCode.F12) return "f" + (key - KeyCode.F1 + 1);
 			switch (key)
 			{

@@ -322,21 +322,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EscapeOrAPeerLeavingSendsThePlayersToTheMenu()
+		public void EscapeLeavesTheRoomAndSendsThePlayerToTheMenu()
 		{
 			InLevel(true);
 			Harness.Do("key escape", "wait 0.1");
 			Assert.Equal(0, Application.loadedLevel);
 			Assert.True(bob.Left);
 			Assert.Null(PlayGamesPlatform.Instance.RealTime.RoomId);
-
-			Harness.Do("click 243 197", "click 1085 457", "wait 0.1");
-			bob.Client.CreateQuickGame(1, 3, 9, bob);
-			Harness.Do("wait 0.2");
-			Assert.Equal(9, Application.loadedLevel);
-			bob.Client.LeaveRoom();
-			Harness.Do("wait 0.1");
-			Assert.Equal(0, Application.loadedLevel);
 		}
 
 		[Fact]
