@@ -615,7 +615,7 @@ public class gameControl : MonoBehaviour
 				string[] col = new string[2];
 				col[0] = c.ToString();
 				try { 
-					col[1] = g.renderer.material.color.ToString();
+					col[1] = g.GetComponent<tile>().controlledBy;
 				} catch ( UnityException ex){ 
 					Debug.Log (ex.Message);
 				}
@@ -636,8 +636,8 @@ public class gameControl : MonoBehaviour
 						propertyValue = propertyValue + g.GetComponent<tile>().propertyValue; 
 						ballRegenerationSpeed = 0.9f - ((float)propertyValue/(float)totalPropertyValue);
 					}
-					// The counts must be updated before the tile's colour changes, because col[1]
-					// holds the previous colour.
+					// The counts must be updated before the tile's owner changes, because col[1]
+					// holds the previous owner.
 					updateColorList(col); 
 					g.renderer.material.color = c;
 					g.GetComponent<tile>().controlledBy = c.ToString();
@@ -833,7 +833,7 @@ public class gameControl : MonoBehaviour
 			
 			playerColorCount[newColor[1]] = playerColorCount[newColor[1]]-1; 
 		}else { 
-			playerColorCount.Add(newColor[1], 1);
+			playerColorCount.Add(newColor[1], -1);
 		}
 	}
 	

@@ -177,9 +177,6 @@ public class markingSphere : MonoBehaviour
     private IEnumerator extendInfluence()
     {
         string[] colorlist = new string[2];
-        // The colour is captured once, so if a contest recolours the ball later, tiles keep being
-        // claimed for the old colour.
-        string myColor = base.gameObject.renderer.material.color.ToString();
         // Multiplayer rolls a random range, count and interval while single player uses fixed
         // ones; the ternaries are the reverse of the contest radius rule.
         float iRange = !this.gametypemultiplayer ? 60f : UnityEngine.Random.Range(40f, 80f);
@@ -189,6 +186,9 @@ public class markingSphere : MonoBehaviour
         while (i < iTirations)
         {
             yield return new WaitForSeconds(iWait);
+            // The colour is read on each pass, so a ball that a contest recoloured claims for its
+            // new colour.
+            string myColor = base.gameObject.renderer.material.color.ToString();
             bool gotit = false;
             Collider[] hitColliders = Physics.OverlapSphere(base.gameObject.transform.position, iRange);
             int totalTiles = 0;

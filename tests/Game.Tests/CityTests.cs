@@ -378,6 +378,14 @@ namespace Game.Tests
 			foreach (GameObject t in Tiles.Take(16)) Game.changeTileColor(t, Color.blue);
 			foreach (Color rival in Game.playerColors.Skip(1))
 				Game.changeTileColor(Tiles.Skip(100).First(t => Owner(t) == ""), rival);
+			// A trap makes one of the player's roofs white for a moment, and the player takes it again; then a ball on the
+			// player's roofs is recoloured, as a contest does, and claims no more for the player.
+			Harness.Do("key return", "key return");
+			Tap(Tiles[5]);
+			Game.changeTileColor(Tiles[5], Color.blue);
+			Harness.Do("key return");
+			Tap(Tiles[15]);
+			Named("marking").Single().renderer.material.color = Game.playerColors[1];
 			Player.enemiesShot = 2;
 			Harness.Do("wait 5");
 			string screen = Harness.Screen;
@@ -388,6 +396,10 @@ namespace Game.Tests
 			Assert.Contains("\"Restart\"", screen);
 			Harness.Do("wait 5");
 			Assert.Equal(2, PlayerPrefs.GetInt("MasterBlaster"));
+			// Each share is that of the roofs in its colour.
+			Assert.Equal(Tiles.GroupBy(t => t.renderer.material.color).Where(c => c.Key != Game.emptyColor.color)
+				.Select(c => " " + (c.Count() * 100f / Tiles.Length).ToString("0.0") + " %").OrderBy(s => s),
+				GUI.screen.Where(i => i.kind == "label" && i.text.EndsWith(" %") && !i.text.StartsWith("Enemy")).Select(i => i.text).OrderBy(s => s));
 
 			Harness.Do("click 1839 1039", "wait 0.1");
 			Assert.Equal(Berlin, Application.loadedLevel);
