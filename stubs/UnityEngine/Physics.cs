@@ -433,7 +433,7 @@ namespace UnityEngine
         /// <summary>Spheres by cells of space, so a body looks only at those near it (very large ones are always looked at).</summary>
         sealed class Grid
         {
-            const float Cell = 20f, Large = 400f;
+            const float Cell = 20f, Large = 100f;
             readonly Dictionary<(int, int, int), List<int>> cells = new Dictionary<(int, int, int), List<int>>();
             readonly List<int> large = new List<int>();
             readonly List<Sphere> spheres;
