@@ -16,12 +16,10 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, Z = 122,
 		Delete = 127,
 		KeypadEnter = 271,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
 		Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
-		F1 = 282, F12 = 293,
 		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
 		Menu = 319,
 		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
@@ -88,8 +86,6 @@ namespace UnityEngine
 
 		internal static string KeyName(KeyCode key)
 		{
-			if (key >= KeyCode.A && key <= KeyCode.Z) return ((char)key).ToString();
-			if (key >= KeyCode.F1 && key <= KeyCode.F12) return "f" + (key - KeyCode.F1 + 1);
 			switch (key)
 			{
 				case KeyCode.Backspace: return "backspace";
