@@ -692,11 +692,11 @@ public class Menu : MonoBehaviour {
 		// Every material except the one named "player1" takes the player's colour, so that part
 		// keeps its own look.
 		foreach (MeshRenderer child in this.publicEnemy.transform.GetComponentsInChildren<MeshRenderer>()) {
-			if(child.renderer.material.name!="player1")
+			if(child.renderer.sharedMaterial.name!="player1")
 			child.renderer.material.color=currenColor;
 					}
 		foreach (SkinnedMeshRenderer child in this.publicEnemy.transform.GetComponentsInChildren<SkinnedMeshRenderer>()) {
-			if(child.renderer.material.name!="player1")
+			if(child.renderer.sharedMaterial.name!="player1")
 				child.renderer.material.color=currenColor;
 		}
 		if (showLevels) {
@@ -1173,14 +1173,15 @@ public class Menu : MonoBehaviour {
 
 			if (night) {
 				// Material names are compared so the globe material is only reassigned when
-				// day/night actually changed, not every GUI pass.
-				if (this.menuCylinder.GetComponent<MeshRenderer>().material.name!="WorldatNight")
+				// day/night actually changed, not every GUI pass. The shared material is read, since
+				// reading material would make an instance of another name.
+				if (this.menuCylinder.GetComponent<MeshRenderer>().sharedMaterial.name!="WorldatNight")
 						{
 				this.menuCylinder.GetComponent<MeshRenderer>().material = nightEarth;
 						}
 			}
 			if (!night) {
-				if (this.menuCylinder.GetComponent<MeshRenderer>().material.name!="world")
+				if (this.menuCylinder.GetComponent<MeshRenderer>().sharedMaterial.name!="world")
 						{
 				this.menuCylinder.GetComponent<MeshRenderer>().material = dayEarth;
 						}
@@ -1230,9 +1231,10 @@ public class Menu : MonoBehaviour {
 				
 			GUI.Label(new Rect(5*Screen.width/widthscale-Screen.width*0.25f, 7*Screen.height/heightscale-Screen.height*0.125f/4, 4*Screen.width * boxwidthscale /4, Screen.height * boxheightscale/2), ""+(1+(int)enemies).ToString()+" Enemies");
 			enemies=GUI.HorizontalSlider(new Rect(5*Screen.width/widthscale-Screen.width*0.25f, 8*Screen.height/heightscale-Screen.height*0.125f/4, 4*Screen.width * boxwidthscale /4 , Screen.height * boxheightscale/4), enemies, 0, 6);
-				// Taps are also tested against hand-built rects. Input.mousePosition has its
-				// origin at the bottom left and GUI at the top left, hence Screen.height - y.
-				if(Input.GetMouseButtonDown(0)){
+				// Taps are also tested against hand-built rects, once a press, in its MouseDown pass;
+				// a tap that a button above has used is left to that button. Input.mousePosition has
+				// its origin at the bottom left and GUI at the top left, hence Screen.height - y.
+				if(Input.GetMouseButtonDown(0) && Event.current.type == EventType.MouseDown){
 					Vector2 fingerPos = new Vector2(Input.mousePosition.x,Screen.height-Input.mousePosition.y);
 					Rect strButton = new Rect(1*Screen.width/widthscale-Screen.width*0.125f, 8*
 					                          Screen.height/heightscale-Screen.height*0.125f/4,4*Screen.width*boxwidthscale/4,Screen.height*boxheightscale/2);
@@ -1248,7 +1250,7 @@ public class Menu : MonoBehaviour {
 						// place lowres changes.
 						lowres=!lowres;
 					}
-					Rect mousecont = new Rect(1*Screen.width/widthscale-Screen.width*0.125f, 8*
+					Rect mousecont = new Rect(1*Screen.width/widthscale-Screen.width*0.125f, 7*
 					                          Screen.height/heightscale-Screen.height*0.125f/4,5*Screen.width*boxwidthscale/4,Screen.height*boxheightscale/2);
 					if(mousecont.Contains(fingerPos))
 					{

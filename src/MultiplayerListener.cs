@@ -250,12 +250,13 @@ public class MultiplayerListener : RealTimeMultiplayerListener
             gameState = GameObject.FindWithTag("GameController");
         }
         // A participant with no assigned colour is unknown here, so an id request goes out. The
-        // host also resends the shared environment so the newcomer catches up.
+        // host, however it became host, also resends the shared environment so the newcomer
+        // catches up.
         if (!gameState.GetComponent<gameControl>().multiplayercolor.ContainsKey(participantid))
         {
             gameState.SendMessage("sendRequestId", participantid, SendMessageOptions.DontRequireReceiver);
 
-            if (bMaster)
+            if (levelManager.getInstance().getMaster())
             {
                 gameState.SendMessage("sendEnviroment", SendMessageOptions.DontRequireReceiver);
             }

@@ -25,12 +25,13 @@ public class MultiplayerSender {
 			sortparticpants.Add (p.ParticipantId);
 		}
 		// Sorting the ids means the player with the lowest id takes the first branch and does the
-		// random pick.
+		// random pick; the others wait for its message 44 (recieveMaster).
 		sortparticpants.Sort ();
+		string master = sortparticpants [0];
 		if (sortparticpants [0] == ((PlayGamesPlatform)Social.Active).RealTime.GetSelf ().ParticipantId) {
 			// Random.Range with int bounds excludes the maximum, so any participant can be drawn,
-			// including this player. If this player is drawn, nothing is sent.
-			string master = sortparticpants [UnityEngine.Random.Range (0, sortparticpants.Count)];
+			// including this player. If this player is drawn, nothing is sent and it becomes master below.
+			master = sortparticpants [UnityEngine.Random.Range (0, sortparticpants.Count)];
 			if (master != ((PlayGamesPlatform)Social.Active).RealTime.GetSelf ().ParticipantId) {
 				MemoryStream msStream = new MemoryStream ();
 				BinaryWriter writer = new BinaryWriter (msStream);
@@ -43,9 +44,10 @@ public class MultiplayerSender {
 					((PlayGamesPlatform)Social.Active).RealTime.SendMessage (true, master, msg);
 				}
 			}
-		} else {
-			// Players other than the lowest id take this path. They mark themselves master, send a
-			// restart for the current level, and store the level before reloading the scene.
+		}
+		if (master == ((PlayGamesPlatform)Social.Active).RealTime.GetSelf ().ParticipantId) {
+			// The lowest id takes this path when it has drawn itself. It marks itself master, sends a
+			// restart for the current level, and stores the level before reloading the scene.
 			int level=levelManager.getInstance().getLevel();
 			levelManager.getInstance().setMaster();
 			broadcastRequestRestart(level);

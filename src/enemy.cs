@@ -115,14 +115,15 @@ public class enemy : MonoBehaviour {
     
     
 	IEnumerator defensive(){
-		// This takes three targets from the list, so there must be at least three entries.
-		gameObject.GetComponent<Mover>().targetPosition =valuableTargets.Pop();
+		// This takes up to three targets from the list; once it is empty the rival keeps its
+		// current target.
+		if(valuableTargets.Count > 0) gameObject.GetComponent<Mover>().targetPosition =valuableTargets.Pop();
 		yield return new WaitForSeconds(2);
 		buildMosqueCloseby();
-		gameObject.GetComponent<Mover>().targetPosition =valuableTargets.Pop();
+		if(valuableTargets.Count > 0) gameObject.GetComponent<Mover>().targetPosition =valuableTargets.Pop();
 		yield return new WaitForSeconds(2);
 		buildMosqueCloseby();
-		gameObject.GetComponent<Mover>().targetPosition =valuableTargets.Pop();
+		if(valuableTargets.Count > 0) gameObject.GetComponent<Mover>().targetPosition =valuableTargets.Pop();
 		yield return new WaitForSeconds(2);
 		buildMosqueCloseby();
 		gameObject.GetComponent<Mover>().targets = Mover.Targets.Tiles;
@@ -153,7 +154,7 @@ public class enemy : MonoBehaviour {
     
     
 	IEnumerator startWildfire(){
-		gameObject.GetComponent<Mover>().targetPosition =valuableTargets.Pop();
+		if(valuableTargets.Count > 0) gameObject.GetComponent<Mover>().targetPosition =valuableTargets.Pop();
 		yield return new WaitForSeconds(4);
 		Ray r = new Ray();
 		Collider[] collidersAir = Physics.OverlapSphere(gameObject.transform.position, 300.0f);

@@ -284,7 +284,7 @@ public class gameControl : MonoBehaviour
 			break;
 		}
 
-		if(60 > winTime && winTime > 1560){ 
+		if(60 > winTime || winTime > 1560){ 
 			lowres = false; 
 			night = false; 
 			winPercentage = totalTiles*33/100; 
@@ -408,15 +408,15 @@ public class gameControl : MonoBehaviour
 				
 				// A rival spawns at a random spawn point, is then moved to another random one, and
 				// aims at a third. It is confined to the minX..maxX and minZ..maxZ box.
-				GameObject tt = Instantiate(enemy, priorityTargets[Random.Range(0,priorityTargets.Length-1)].transform.position, new Quaternion())as GameObject;
+				GameObject tt = Instantiate(enemy, priorityTargets[Random.Range(0,priorityTargets.Length)].transform.position, new Quaternion())as GameObject;
 				enemies.Add(tt);
 				tt.GetComponent<enemy>().emptytileColor= emptyColorc;
 				tt.GetComponent<Mover>().emptytileColor = emptyColorc; 
 				
 				tt.GetComponent<enemy>().gamerColor = myColor;
 				tt.GetComponent<enemy>().night = night;
-				tt.GetComponentInChildren<enemy>().transform.position = priorityTargets[Random.Range(0,priorityTargets.Length-1)].transform.position; 
-				tt.GetComponentInChildren<enemy>().target = priorityTargets[Random.Range(0,priorityTargets.Length-1)].transform;
+				tt.GetComponentInChildren<enemy>().transform.position = priorityTargets[Random.Range(0,priorityTargets.Length)].transform.position; 
+				tt.GetComponentInChildren<enemy>().target = priorityTargets[Random.Range(0,priorityTargets.Length)].transform;
 				tt.GetComponentInChildren<enemy>().maxX = maxX;
 				tt.GetComponentInChildren<enemy>().minX = minX; 
 				tt.GetComponentInChildren<enemy>().maxZ = maxZ;
@@ -881,7 +881,7 @@ public class gameControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Ticks once every 2 seconds, subtracting one from winTime each time. For example, winTime 125
+	/// Ticks once a second, subtracting one from winTime each time. For example, winTime 125
 	/// shows "2 : 05". When it reaches 0 the game ends as if it had been won.
 	/// </summary>
 	IEnumerator Countdown() {
@@ -904,7 +904,7 @@ public class gameControl : MonoBehaviour
 			}
 			
 			strTime = strTimelimit; 
-			yield return new WaitForSeconds(2.0f);
+			yield return new WaitForSeconds(1.0f);
 		}
 		
 		// displayWinWindow if win because of time
@@ -1213,13 +1213,13 @@ public class gameControl : MonoBehaviour
 	/// radius.
 	/// </summary>
 	public void vulcanicEruption(){ 
-		GameObject randTile = new GameObject(); 
+		GameObject randTile; 
 		GameObject[] rooftiles = GameObject.FindGameObjectsWithTag("tak"); 
 		randTile = rooftiles[Random.Range(0, rooftiles.Length)]; 
 		Transform target = randTile.transform;  
 		transform.LookAt (target);
 		for(int i = 0; i < 40;i++){ 
-			GameObject clone = new GameObject ();
+			GameObject clone;
 			clone = GameObjectPool.Spawn(Cannonballprefab); 
 			clone.transform.position = vulcano.position + new Vector3(Random.Range(0f,19f),Random.Range(0f,19f),Random.Range(0f,19f));
 			clone.rigidbody.AddExplosionForce (7000, new Vector3(vulcano.position.x, 0, vulcano.position.z), 400);
@@ -1621,7 +1621,7 @@ public class gameControl : MonoBehaviour
 		
 		
 		if(keyMiddleDown) { 
-			rayb = _cameraMain.ScreenPointToRay(new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 1));
+			rayb = _cameraMain.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1));
 			rayb.direction = new Vector3(rayb.direction.x, 0, rayb.direction.z);
 			controller.Move(rayb.direction * 150 * Time.deltaTime); 
 		}
@@ -1702,7 +1702,7 @@ public class gameControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// msg is [tile id, colour string]. Only colours already registered for a participant are
+	/// msg is [tile id, participant id]. Only participants whose colour is already registered are
 	/// applied.
 	/// </summary>
 	public void multiplayerChangeTileColor(string[] msg){ 
@@ -1837,10 +1837,12 @@ public class gameControl : MonoBehaviour
 		tmpColor.g = g; 
 		tmpColor.b = b; 
 		// The rival AI is turned off because a networked opponent is moved only by "movit"
-		// messages from its peer.
+		// messages from its peer. The prefab is turned back on after the copy, so rivals spawned
+		// from it later keep their AI.
 		enemy.GetComponent<enemy>().enabled = false;
 		tmpv = new Vector3(x,y,z); 
 		GameObject tt = Instantiate(enemy, tmpv, new Quaternion())as GameObject;
+		enemy.GetComponent<enemy>().enabled = true;
 		enemies.Add(tt);
 		tt.GetComponent<enemy>().emptytileColor = emptytileColor;
 		tt.GetComponent<Mover>().emptytileColor = emptytileColor; 

@@ -113,17 +113,16 @@ public class markingSphere : MonoBehaviour
                             num7++;
                         }
                     }
-                    // The comparison runs inside the loop on partial counts, so the colour can
-                    // flip mid-scan and later colliders are then compared against the new colour;
-                    // equal scores change nothing.
-                    if ((num5 * num6) < (num4 * num7))
-                    {
-                        base.gameObject.renderer.material.color = hit.gameObject.renderer.material.color;
-                    }
-                    if ((num5 * num6) > (num4 * num7))
-                    {
-                        hit.gameObject.renderer.material.color = base.gameObject.renderer.material.color;
-                    }
+                }
+                // The scores are compared once every collider is counted; equal scores change
+                // nothing.
+                if ((num5 * num6) < (num4 * num7))
+                {
+                    base.gameObject.renderer.material.color = hit.gameObject.renderer.material.color;
+                }
+                if ((num5 * num6) > (num4 * num7))
+                {
+                    hit.gameObject.renderer.material.color = base.gameObject.renderer.material.color;
                 }
             }
         }

@@ -113,9 +113,8 @@ public class menuCylinder : MonoBehaviour
                     this.started = true;
                     this.downpoint = Input.mousePosition;
                 }
-                // Touch rays use the mouse position read at the top of Update, not the touch
-                // position.
-                this.ray = this._cameraMain.ScreenPointToRay(new UnityEngine.Vector3(this.downx, this.downy, 10f));
+                // Each touch casts its ray from its own position.
+                this.ray = this._cameraMain.ScreenPointToRay(new UnityEngine.Vector3(touch.position.x, touch.position.y, 10f));
                 if (UnityEngine.Physics.Raycast(this.ray, out this.hit))
                 {
                     string str = string.Empty;

@@ -169,11 +169,16 @@ public class mouseTouch : MonoBehaviour
      shoot();
 
    }
-   else if (Input.GetMouseButtonDown(0))
+   else if (Input.GetMouseButtonDown(0) && Event.current.type == EventType.MouseDown)
    {
+    // Taken once, in the press's MouseDown pass, and used up so the mode button below does not
+    // switch the mode a second time on release.
     Vector2 mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
     if (rectTrap.Contains(mousePos))
+    {
      swichButtonState();
+     Event.current.Use();
+    }
 
 
    }
@@ -220,7 +225,7 @@ public class mouseTouch : MonoBehaviour
  {
   Quaternion rot = new Quaternion();
   Vector3 pos = new Vector3();
-  GameObject ball = new GameObject();
+  GameObject ball;
   // The message layout is rotation w, x, y, z followed by position x, y, z. Each element is parsed
   // from its string form.
   rot.w = float.Parse(msgmove[0].ToString());
@@ -339,8 +344,9 @@ public class mouseTouch : MonoBehaviour
   {
    // The sphereGravity component is added on the globe level, and the tower is parented to the
    // planet so that it moves with it.
-   if (!mosque.GetComponent<sphereGravity>().enabled)
-    mosque.AddComponent<sphereGravity>().enabled = true;
+   if (!mosque.GetComponent<sphereGravity>())
+    mosque.AddComponent<sphereGravity>();
+   mosque.GetComponent<sphereGravity>().enabled = true;
    mosque.transform.parent = planetEarth.transform;
   }
  }
@@ -384,7 +390,7 @@ public class mouseTouch : MonoBehaviour
          multiplayerManager.broadcastPlaceMosque(hit.point, gamerColor);
         if (firstAchieviment)
          checkAchievements(hit.transform.gameObject);
-        gameState.GetComponent<gameControl>().availableBalls -= 13;
+        gameState.GetComponent<gameControl>().availableBalls -= mosqueBuildCost;
        }
        else
        {
@@ -408,7 +414,7 @@ public class mouseTouch : MonoBehaviour
        buildMosque(hit.point);
        if (gametypemultiplayer)
         multiplayerManager.broadcastPlaceMosque(hit.point, gamerColor);
-       gameState.GetComponent<gameControl>().availableBalls -= 13;
+       gameState.GetComponent<gameControl>().availableBalls -= mosqueBuildCost;
       }
       else
       {
@@ -825,7 +831,7 @@ public class mouseTouch : MonoBehaviour
 
   if (keyMiddleDown)
   {
-   rayb = _cameraMain.ScreenPointToRay(new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 1));
+   rayb = _cameraMain.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1));
    // The vertical component is dropped so that middle-button movement stays level.
    rayb.direction = new Vector3(rayb.direction.x, 0, rayb.direction.z);
    controller.Move(rayb.direction * 150 * Time.deltaTime);
@@ -838,7 +844,7 @@ public class mouseTouch : MonoBehaviour
    return;
 
   rayb = _cameraMain.ScreenPointToRay(new Vector3(clickPosition.x, Screen.height - clickPosition.y, 1));
-  rayb = _cameraMain.ScreenPointToRay(new Vector3(mousePos.x, mousePos.y, 1));
+  rayb = _cameraMain.ScreenPointToRay(new Vector3(mousePos.x, Screen.height - mousePos.y, 1));
 
   // Touches that fall on a control area stop the walking movement that the tap would otherwise
   // start.
@@ -1223,7 +1229,7 @@ public class mouseTouch : MonoBehaviour
  {
   for (int t = 0; t < UnityEngine.Random.Range(2, 18); t++)
   {
-   GameObject buildingpiece = new GameObject();
+   GameObject buildingpiece;
    buildingpiece = GameObjectPool.Spawn(debrisprefab);
    buildingpiece.GetComponent<debris>().destry();
    buildingpiece.transform.position = g.transform.position + new Vector3(UnityEngine.Random.Range(0f, 19f), UnityEngine.Random.Range(0f, 19f), UnityEngine.Random.Range(0f, 19f));
@@ -1344,7 +1350,7 @@ public class mouseTouch : MonoBehaviour
  {
   displayMessage = true;
   strMessage = s;
-  StartCoroutine("Message", s);
+  StartCoroutine("Message");
  }
 
  private IEnumerator noDouble()
@@ -1469,6 +1475,7 @@ public class mouseTouch : MonoBehaviour
    i += Time.deltaTime * rate;
    thisTransform.position = Vector3.Lerp(startPos, endPos, i);
    thisTransform.rotation = Quaternion.Slerp(startRot, endRot, i);
+   yield return null;
   }
   yield return new WaitForSeconds(0.1f);
   moving = false;

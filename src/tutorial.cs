@@ -190,8 +190,8 @@ public class tutorial : MonoBehaviour
 		// Stopping by name only affects coroutines that were started by name.
 		StartCoroutine ("showSubtitles");
 	
-		// Random.Range with int arguments excludes the upper bound, so this index is 0 to 2.
-		mmat = marray [Random.Range (0, 3)];
+		// Random.Range with int arguments excludes the upper bound, so this index is 0 to 3.
+		mmat = marray [Random.Range (0, 4)];
 		// A large win time keeps the game from ending while the help is open.
 		gameState.GetComponent<gameControl> ().winTime = 18000;
 
@@ -206,8 +206,8 @@ public class tutorial : MonoBehaviour
 		marjen = GameObject.FindGameObjectsWithTag ("hus");
 		foreach (GameObject markan in marjen) {
 			// Chosen again for every house, so houses can differ from one another. The index is 0
-			// to 3.
-			mmat = mhouse [Random.Range (0, 4)];
+			// to 4.
+			mmat = mhouse [Random.Range (0, 5)];
 			markan.renderer.material = mmat;
 				
 		}
@@ -449,15 +449,15 @@ public class tutorial : MonoBehaviour
 			subtitles.Push ("A wildfire is triggered when a ball senses that it has the same color as the majority of the adjoining tiles.");
 			// Two groups of six spheres. Each group gets its own random colour, so the two fires
 			// may meet as different players. The colour is set before each group's addSphere
-			// calls. The int range 0 to 7 gives indices 0 to 6.
-			GetComponent<mouseTouch> ().foreginColor = colors [Random.Range (0, 7)];
+			// calls. The int range 0 to 8 gives indices 0 to 7.
+			GetComponent<mouseTouch> ().foreginColor = colors [Random.Range (0, 8)];
 			GetComponent<mouseTouch> ().addSphere (firestart1);
 			GetComponent<mouseTouch> ().addSphere (firestart2);
 			GetComponent<mouseTouch> ().addSphere (firestart3);
 			GetComponent<mouseTouch> ().addSphere (firestart4);
 			GetComponent<mouseTouch> ().addSphere (firestart5);
 			GetComponent<mouseTouch> ().addSphere (firestart6);
-			GetComponent<mouseTouch> ().foreginColor = colors [Random.Range (0, 7)];
+			GetComponent<mouseTouch> ().foreginColor = colors [Random.Range (0, 8)];
 			GetComponent<mouseTouch> ().addSphere (firestart21);
 			GetComponent<mouseTouch> ().addSphere (firestart22);
 			GetComponent<mouseTouch> ().addSphere (firestart23);

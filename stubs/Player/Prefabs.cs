@@ -28,7 +28,7 @@ namespace Player
 
 		static partial void RegisterPrefabs();
 
-		/// <summary>A vehicle: the rival's AI and mover, a body that does not fall, a sound, and a tinted model child.</summary>
+		/// <summary>A vehicle: the rival's AI and mover, a body that does not fall, a sound, and a model child with its material.</summary>
 		static GameObject Rival(string name)
 		{
 			GameObject go = Prefab(name, "enemy", typeof(enemy), typeof(Mover), typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
@@ -36,6 +36,7 @@ namespace Player
 			go.GetComponent<SphereCollider>().radius = 2f;
 			var model = new GameObject(name + " model", typeof(MeshRenderer), typeof(SkinnedMeshRenderer));
 			model.transform.parent = go.transform;
+			foreach (Renderer r in model.GetComponents<Renderer>()) r.sharedMaterial = new Material { name = name };
 			return go;
 		}
 

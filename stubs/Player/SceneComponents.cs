@@ -61,8 +61,8 @@ namespace Player
 			Make("bullet", "bullet", at + new Vector3(-20f, 30f, 0f), typeof(BulletDestroy));
 			Make("bullet", "bullet", at + new Vector3(-20f, 34f, 0f), typeof(BulletRecycle));
 
-			// The picker stands unturned 3 units before the camera, low on the right of the screen; a drag moves the ball by
-			// the viewport share it crosses, and its sweep upwards finds the swatch just above it.
+			// The picker stands unturned 3 units before the camera, low on the right of the screen; a drag moves the ball with
+			// the pointer, and its sweep upwards finds the swatch just above it.
 			Vector3 o = cam.position + cam.forward * 3f + cam.rotation * new Vector3(0.15f, -0.2f, 0f);
 			Make("toggle", "toggle", o + new Vector3(0f, 0.2f, 0f), typeof(GUITexture));
 			var ball = Make("picked colour", "Untagged", o + new Vector3(0f, -0.3f, 0f), typeof(MeshRenderer));

@@ -33,7 +33,12 @@ namespace UnityEngine
 			return new Vector3((v.x / (v.z * Tan * Aspect) + 1f) * 0.5f * Screen.width, (v.y / (v.z * Tan) + 1f) * 0.5f * Screen.height, v.z);
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+		/// <summary>The point p.z in front of the camera (along its view) that shows at screen point p.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			float x = (2f * p.x / Screen.width - 1f) * Tan * Aspect, y = (2f * p.y / Screen.height - 1f) * Tan;
+			return transform.position + transform.rotation * new Vector3(x * p.z, y * p.z, p.z);
+		}
 	}
 
 	public class Light : Behaviour

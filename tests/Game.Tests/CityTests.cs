@@ -100,7 +100,7 @@ namespace Game.Tests
 			Assert.Equal(3, rivals.Select(r => r.GetComponent<enemy>().gamerColor.ToString()).Distinct().Count());
 			Assert.All(rivals, r => Assert.Equal(r.GetComponent<enemy>().gamerColor, r.GetComponentInChildren<MeshRenderer>().material.color));
 			Assert.All(rivals, r => Assert.Contains(Tiles, t => t.transform.position == r.GetComponent<Mover>().targetPosition));
-			Assert.Contains("\"1 : 58\"", Harness.Screen);
+			Assert.Contains("\"1 : 56\"", Harness.Screen);
 			int credits = Game.availableBalls;
 			Assert.Contains("\"" + credits + "\"", Harness.Screen);
 			Harness.Do("wait 2");
@@ -113,6 +113,12 @@ namespace Game.Tests
 			Assert.Equal(Color.white, GameObject.FindGameObjectWithTag("sun").light.color);
 			Assert.Single(Named("daywaterfine(Clone)"));
 			Assert.Empty(Named("nightwaterfine(Clone)"));
+
+			// A time limit out of the menu's range falls back to a one-minute day game to a third of the tiles.
+			Level(Berlin, "winTime=5000", "night=True");
+			Assert.Equal(1584 * 33 / 100, Game.winPercentage);
+			Assert.False(Game.night);
+			Assert.Contains("\"0 : 59\"", Harness.Screen);
 		}
 
 		[Fact]
@@ -182,7 +188,8 @@ namespace Game.Tests
 			Calm();
 			Harness.Do("wait 0.5");
 			Assert.Contains("\"claim\"", Harness.Screen);
-			Harness.Do("key return");
+			// A mouse click on the mode button takes the next mode, as the return key does.
+			Harness.Do("click 1792 577");
 			Assert.Contains("\"tower\"", Harness.Screen);
 
 			Game.availableBalls = 100;
@@ -192,7 +199,8 @@ namespace Game.Tests
 			Assert.Equal(roof.transform.position + new Vector3(0f, 1f, 0f), tower.transform.position);
 			Assert.Equal(Blue, tower.GetComponentInChildren<Light>().color.ToString());
 			Assert.Equal(2, tower.layer);
-			Assert.InRange(Game.availableBalls, 87, 88);
+			// The tower costs the level's build cost, 9 to 11 (one credit may come in meanwhile).
+			Assert.InRange(Game.availableBalls, 89, 92);
 
 			// A rival's tower blocks the player's placing within its reach.
 			GameObject far = Near(500, 400);
@@ -205,16 +213,17 @@ namespace Game.Tests
 			Harness.Do("key return");
 			Assert.Contains("\"spidertx\"", Harness.Screen);
 			GameObject trap = Near(1300, 600);
+			int credits = Game.availableBalls;
 			Tap(trap);
 			Assert.True(trap.GetComponent<tile>().mine);
 			Assert.Equal(Color.white, trap.renderer.material.color);
-			Assert.InRange(Game.availableBalls, 82, 83);
+			Assert.InRange(Game.availableBalls, credits - 5, credits - 4);
 			Harness.Do("wait 1.1");
 			Assert.NotEqual(Color.white, trap.renderer.material.color);
 
 			Harness.Do("key return", "wait 0.5");
 			Assert.Contains("\"claim\"", Harness.Screen);
-			int credits = Game.availableBalls;
+			credits = Game.availableBalls;
 			Tap(trap);
 			Assert.Contains("Bitten by spider", Harness.Screen);
 			Assert.InRange(Game.availableBalls, credits - 22, credits - 21);
@@ -367,6 +376,35 @@ namespace Game.Tests
 			rival.SendMessage("defensive");
 			Skip(2);
 			Assert.Contains(Named("minaret"), m => m.GetComponentInChildren<Light>().color.ToString() == colour);
+
+			// A rival whose scout found no valuable roof (far out of town) keeps its place through a defensive turn.
+			var lone = (GameObject)Object.Instantiate(Resources.Load("drone"), new Vector3(5000f, 30f, 5000f), Quaternion.identity);
+			Harness.Do("wait 0.1");
+			lone.SendMessage("defensive");
+			Skip(2);
+			Skip(2);
+			Skip(2);
+			Assert.DoesNotContain(Harness.Log, l => l.Contains("Exception"));
+		}
+
+		[Fact]
+		public void AContestGoesToTheColourWithMoreBallsAndRoofsAround()
+		{
+			Level(Berlin);
+			Calm();
+			Harness.Do("wait 0.5");
+			GameObject roof = Near(960, 540);
+			Color rival = Game.playerColors[1];
+			GameObject[] around = Tiles.Where(t => Vector3.Distance(t.transform.position, roof.transform.position) < 70f).ToArray();
+			for (int i = 0; i < around.Length; i++) Game.changeTileColor(around[i], i % 2 == 0 ? Color.blue : rival);
+			// One ball of the player's hits one of three of the rival's, amid as many roofs of each.
+			Player.foreginColor = Color.blue;
+			Player.addSphere(roof);
+			Player.foreginColor = rival;
+			for (int i = 0; i < 3; i++) Player.addSphere(roof);
+			GameObject[] balls = Named("marking");
+			balls[0].SendMessage("OnCollisionEnter", new Collision { collider = balls[1].GetComponent<Collider>() });
+			Assert.All(balls, b => Assert.Equal(rival.ToString(), b.renderer.material.color.ToString()));
 		}
 
 		[Fact]

@@ -121,6 +121,8 @@ namespace Game.Tests
 		public void ClickingALevelDotSavesTheSettingsShowsLoadingAndLoadsThatLevel()
 		{
 			Boot();
+			// A tap on the settings' graphics area (row 10, no button) flips simple graphics, once.
+			Harness.Do(Settings, "wait 0.1", "click 1090 900", Settings, "wait 0.1");
 			GameObject dot = FrontDot();
 			int level = dot.GetComponent<reddot>().level;
 			Color colour = TheMenu.GetComponent<therealColorPicker>().SelectedColor;
@@ -136,6 +138,7 @@ namespace Game.Tests
 			Assert.Equal(colour.b, PlayerPrefs.GetFloat("b"));
 			Assert.Equal(1f, PlayerPrefs.GetFloat("a"));
 			Assert.Equal("False", PlayerPrefs.GetString("night"));
+			Assert.Equal("True", PlayerPrefs.GetString("simpleGraphics"));
 			Assert.Equal(100f, PlayerPrefs.GetFloat("winPercentage"));
 			Assert.Equal(120f, PlayerPrefs.GetFloat("winTime"));
 			Assert.Equal(3f, PlayerPrefs.GetFloat("enemies"));

@@ -83,16 +83,21 @@ namespace Game.Tests
 			Assert.Equal(0, Application.loadedLevel);
 			bob.Client.CreateQuickGame(1, 3, 9, bob);
 			Harness.Do("wait 0.5");
-			// Alice's id sorts last, so she takes the master's part: she tells the room her level and loads it.
-			Assert.Equal(9, Application.loadedLevel);
-			Assert.True(levelManager.getInstance().getMaster());
-			Assert.Equal(9, bob.Last(97).ReadInt32());
-			// The lowest id may also pick her by lot (44): recieveMaster sends the level again and reloads it.
-			bob.Got.Clear();
+			// Bob's id sorts first, so the lot is his to draw: Alice waits for it.
+			Assert.Equal(0, Application.loadedLevel);
+			Assert.False(levelManager.getInstance().getMaster());
+			// He draws her (44): recieveMaster makes her master, tells the room her level and loads it.
 			bob.Send(44);
 			Harness.Do("wait 0.2");
+			Assert.True(levelManager.getInstance().getMaster());
 			Assert.Equal(9, bob.Last(97).ReadInt32());
 			Assert.Equal(9, Application.loadedLevel);
+
+			// With the lowest id Alice draws the lot; drawing herself, she is master and loads her level.
+			bob.Client.Forget();
+			InLevel(true, DrawsHerself);
+			Assert.Equal(9, bob.Last(97).ReadInt32());
+			Assert.False(bob.Has(44));
 		}
 
 		[Fact]
@@ -123,6 +128,11 @@ namespace Game.Tests
 			// The menu keeps the last online level (New York).
 			Assert.Equal(12, bob.Last(97).ReadInt32());
 			Assert.Equal(12, Application.loadedLevel);
+			// Bob, new to her, tells his position: the master asks for his looks and resends her settings at once.
+			bob.Send(9, 0f, 600f, 0f, 12);
+			Harness.Do("wait 0.1");
+			Assert.True(bob.Has(99));
+			Assert.True(bob.Has(88));
 
 			// Quick game then Cancel: the waiting room is left and gone.
 			Harness.Do("key escape", "wait 0.2", "click 243 197", "click 1085 457", "wait 0.2");
@@ -133,15 +143,24 @@ namespace Game.Tests
 			Assert.Null(PlayGamesPlatform.Instance.RealTime.RoomId);
 		}
 
-		/// <summary>Both players in London by quick game; Alice is master when her id sorts last.</summary>
-		void InLevel(bool master)
+		// Random seeds with which Alice, holding the lowest id, draws herself or Bob as master.
+		const int DrawsHerself = 1, DrawsBob = 2;
+
+		/// <summary>Both players in London by quick game. Alice is master: her id sorts last and Bob draws her, or (given a
+		/// seed) hers sorts first and she draws herself. Else she draws Bob, who then sends the level as a master does.</summary>
+		void InLevel(bool master, int seed = 0)
 		{
-			if (master) Boot(); else Boot("player1:Alice", "player2:Bob");
+			if (master && seed == 0) Boot(); else Boot("player1:Alice", "player2:Bob");
 			Harness.Do("click 1085 457", "wait 0.1");
+			UnityEngine.Random.Seed(master ? seed : DrawsBob);
 			bob.Client.CreateQuickGame(1, 3, 9, bob);
 			Harness.Do("wait 0.2");
-			// Bob, master, sends the level as broadcastAssignedMaster does.
-			if (!master) bob.Send(97, 9);
+			if (master && seed == 0) bob.Send(44);
+			if (!master)
+			{
+				Assert.True(bob.Has(44));
+				bob.Send(97, 9);
+			}
 			Harness.Do("wait 0.2");
 			Assert.Equal(9, Application.loadedLevel);
 			Assert.Equal(master, levelManager.getInstance().getMaster());
@@ -220,6 +239,14 @@ namespace Game.Tests
 			bob.Send(13, 3);
 			Harness.Do("wait 0.1");
 			Assert.False(avatar.activeSelf);
+
+			// Alice leaves for a game of her own with Bob's vehicle: its rivals keep their AI.
+			PlayerPrefs.SetString("vehicle", "Balloon");
+			Harness.Do("key escape", "wait 0.1", "send marken loadlevel 9", "wait 0.1");
+			Assert.Equal(9, Application.loadedLevel);
+			GameObject[] rivals = GameObject.FindGameObjectsWithTag("enemy");
+			Assert.NotEmpty(rivals);
+			Assert.All(rivals, r => Assert.True(r.GetComponent<enemy>().enabled));
 		}
 
 		const string Blue = "RGBA(0.000, 0.000, 1.000, 1.000)";

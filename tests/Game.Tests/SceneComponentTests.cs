@@ -54,7 +54,7 @@ namespace Game.Tests
 			Harness.Do("wait 4", "key return", At("click", TileInView().transform.position), "wait 1");
 			GameObject tower = GameObject.FindWithTag("minaret");
 			Assert.Same(Planet.transform, tower.transform.parent);
-			Assert.True(tower.GetComponents<sphereGravity>().Any(g => g.enabled));
+			Assert.True(tower.GetComponents<sphereGravity>().Single().enabled);
 			Assert.True(Tilt(tower.transform) < 1f);
 
 			// The rivals scout the globe's valuable roofs from their spawn points and keep changing modes without running out.
@@ -228,7 +228,9 @@ namespace Game.Tests
 		{
 			Boot(21);
 			MouseController picker = Find<MouseController>();
-			Harness.Do(At("drag", picker.transform.position, 0.22f * UnityEngine.Screen.width));
+			// The ball follows the pointer to below the third swatch, 0.21 to the right.
+			Vector3 at = picker.transform.position;
+			Harness.Do(At("drag", at, Camera.main.WorldToScreenPoint(at + new Vector3(0.21f, 0f, 0f)).x - Camera.main.WorldToScreenPoint(at).x));
 			Assert.Equal(Color.blue, picker.guiTexture.color);
 			Assert.Equal(Color.blue, picker.ball.renderer.sharedMaterial.color);
 			Assert.Equal(Color.blue, picker.ball.GetComponentInChildren<Light>().color);
