@@ -783,8 +783,8 @@ public class gameControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Checks every 5 s whether any colour owns more than winPercentage tiles. Level 21 never ends
-	/// this way. In multiplayer only the local player's count is checked, and the scores are copied
+	/// Checks every 5 s whether any colour owns more than winPercentage tiles, and ends the round
+	/// once. Level 21 never ends this way. In multiplayer only the local player's count is checked, and the scores are copied
 	/// in for the results screen.
 	/// </summary>
 	IEnumerator uppdateRooftiles() {
@@ -796,6 +796,7 @@ public class gameControl : MonoBehaviour
 					   && playerColorCount[col.ToString()] > winPercentage 
 					   && Application.loadedLevel != 21){ 
 						displayWinWindow(); 
+						break; 
 					}	
 				}
 			}else{ 

@@ -295,6 +295,13 @@ public class menuCylinder : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        // A press whose release comes while the globe is hidden (a panel opened) ends here, so the
+        // next press on the globe is taken.
+        this.started = false;
+    }
+
     private void OnGUI()
     {
         if (this.showLevels)

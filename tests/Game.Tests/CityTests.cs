@@ -413,7 +413,9 @@ namespace Game.Tests
 			Level(Berlin, "winPercentage=1");
 			Calm();
 			Harness.Do("wait 0.5");
+			// The player and the first rival pass the win count together: the round ends once.
 			foreach (GameObject t in Tiles.Take(16)) Game.changeTileColor(t, Color.blue);
+			foreach (GameObject t in Tiles.Skip(16).Take(16)) Game.changeTileColor(t, Game.playerColors[1]);
 			foreach (Color rival in Game.playerColors.Skip(1))
 				Game.changeTileColor(Tiles.Skip(100).First(t => Owner(t) == ""), rival);
 			// A trap makes one of the player's roofs white for a moment, and the player takes it again; then a ball on the

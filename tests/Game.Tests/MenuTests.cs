@@ -121,8 +121,9 @@ namespace Game.Tests
 		public void ClickingALevelDotSavesTheSettingsShowsLoadingAndLoadsThatLevel()
 		{
 			Boot();
-			// A tap on the settings' graphics area (row 10, no button) flips simple graphics, once.
-			Harness.Do(Settings, "wait 0.1", "click 1090 900", Settings, "wait 0.1");
+			// A tap on the settings' graphics area (row 10, no button) flips simple graphics, once; the multiplayer panel
+			// opened and closed leaves the globe taking the next press.
+			Harness.Do(Settings, "wait 0.1", "click 1090 900", Settings, Multiplayer, Multiplayer, "wait 0.1");
 			GameObject dot = FrontDot();
 			int level = dot.GetComponent<reddot>().level;
 			Color colour = TheMenu.GetComponent<therealColorPicker>().SelectedColor;
