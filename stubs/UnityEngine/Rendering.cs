@@ -23,8 +23,7 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 p)
 		{
-			float x = (2f * p.x / Screen.width - 1f) * Tan * Aspect, y = (2f * p.y / Screen.height - 1f) * Tan;
-			return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1f));
+			return new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1f)) - transform.position);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 p)

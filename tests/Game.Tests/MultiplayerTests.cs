@@ -150,12 +150,13 @@ namespace Game.Tests
 		/// seed) hers sorts first and she draws herself. Else she draws Bob, who then sends the level as a master does.</summary>
 		void InLevel(bool master, int seed = 0)
 		{
-			if (master && seed == 0) Boot(); else Boot("player1:Alice", "player2:Bob");
+			bool drawnByBob = master && seed == 0;
+			if (drawnByBob) Boot(); else Boot("player1:Alice", "player2:Bob");
 			Harness.Do("click 1085 457", "wait 0.1");
 			UnityEngine.Random.Seed(master ? seed : DrawsBob);
 			bob.Client.CreateQuickGame(1, 3, 9, bob);
 			Harness.Do("wait 0.2");
-			if (master && seed == 0) bob.Send(44);
+			if (drawnByBob) bob.Send(44);
 			if (!master)
 			{
 				Assert.True(bob.Has(44));
