@@ -492,16 +492,16 @@ public class MultiplayerListener : RealTimeMultiplayerListener
                 recieveDecreaseMinaret(new Vector3(posori3, posori4, posori5));
                 break;
             case (int)ReceivePacketOpCode.newEnemy:
-                // This int is forwarded as the enemy index and is separate from senderId. The
+                // This int is the vehicle type and is separate from senderId. The
                 // receiver gets both.
-                int participantid = r.ReadInt32();
+                int vehicleType = r.ReadInt32();
                 rval = r.ReadSingle();
                 gval = r.ReadSingle();
                 bval = r.ReadSingle();
                 posori3 = r.ReadSingle();
                 posori4 = r.ReadSingle();
                 posori5 = r.ReadSingle();
-                recieveNewenemy(senderId, participantid, rval, gval, bval, posori3, posori4, posori5);
+                recieveNewenemy(senderId, vehicleType, rval, gval, bval, posori3, posori4, posori5);
                 break;
             case (int)ReceivePacketOpCode.requestRestart:
                 int reslevel = r.ReadInt32();
@@ -542,17 +542,17 @@ public class MultiplayerListener : RealTimeMultiplayerListener
                     gameState = GameObject.FindWithTag("GameController");
                 }
 
-                tileid = r.ReadInt32();
-                gameState.SendMessage("recieveEmptyTiles", tileid, SendMessageOptions.DontRequireReceiver);
+                int emptyTiles = r.ReadInt32();
+                gameState.SendMessage("recieveEmptyTiles", emptyTiles, SendMessageOptions.DontRequireReceiver);
                 break;
             case (int)ReceivePacketOpCode.Level:
                 if (gameState == null)
                 {
                     gameState = GameObject.FindWithTag("GameController");
                 }
-                tileid = r.ReadInt32();
+                int senderLevel = r.ReadInt32();
 			// Layout for "recievedmylevel": sender id, then the level value.
-			string[] sidlevel = new string[2]{senderId,tileid.ToString()};
+			string[] sidlevel = new string[2]{senderId,senderLevel.ToString()};
 			gameState.SendMessage ("recievedmylevel", sidlevel, SendMessageOptions.DontRequireReceiver);
                 break;
             default:

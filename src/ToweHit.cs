@@ -31,19 +31,18 @@ public class ToweHit : MonoBehaviour {
 	}
 	public void buildingHit()
 	{
-		Component[] Array;
-		Array = GetComponentsInChildren<MeshRenderer>();
-		foreach (Component rb in Array)
+		Component[] pieces = GetComponentsInChildren<MeshRenderer>();
+		foreach (Component piece in pieces)
 		{
 			// Pieces that already have a Rigidbody are skipped, so repeated hits do not add a
 			// second body.
-			if(!rb.gameObject.GetComponent<Rigidbody>())
+			if(!piece.gameObject.GetComponent<Rigidbody>())
 			{
-				Rigidbody rbtemp = rb.collider.gameObject.AddComponent<Rigidbody>();
+				Rigidbody body = piece.collider.gameObject.AddComponent<Rigidbody>();
 				//less weight for houses
-				if(rb.gameObject.tag=="hus"){
+				if(piece.gameObject.tag=="hus"){
 					// Other pieces keep Unity's default Rigidbody mass of 1.
-					rbtemp.mass = 30.0f;
+					body.mass = 30.0f;
 				}
 			}
 		}			

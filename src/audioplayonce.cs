@@ -8,7 +8,7 @@ public class audioplayonce : MonoBehaviour {
 	void Start () 
     {
         // The first play comes 5–10 s in. Each play then schedules the next 15–30 s later.
-        StartCoroutine("sendPositionData", Random.Range(5f, 10f));
+        StartCoroutine("waitAndPlay", Random.Range(5f, 10f));
     }
 
     void playtheDarnThang()
@@ -18,10 +18,10 @@ public class audioplayonce : MonoBehaviour {
         {
             audio.PlayOneShot(clip, Random.Range(0.7f, 1.0f));
         }
-        StartCoroutine("sendPositionData", Random.Range(15f, 30f));
+        StartCoroutine("waitAndPlay", Random.Range(15f, 30f));
     }
 
-    private IEnumerator sendPositionData(float t)
+    private IEnumerator waitAndPlay(float t)
     {
         //nap for a certain amount of time
         yield return new WaitForSeconds(t);

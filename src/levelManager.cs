@@ -106,8 +106,8 @@ public class levelManager: MonoBehaviour {
 	
 	
 	//level to go to in multiplayer, master only
-	public void setLevel(int str){ 
-		level = str;
+	public void setLevel(int i){ 
+		level = i;
 	}
 	
 	//get level for all modes

@@ -43,10 +43,10 @@ public class markingSphere : MonoBehaviour
     {
         string tag = hit.gameObject.tag;
         // Contest radius is fixed at 40 in multiplayer and random between 30 and 50 otherwise.
-        float num3 = 40f;
+        float contestRadius = 40f;
         if (!this.gametypemultiplayer)
         {
-            num3 = UnityEngine.Random.Range(30f, 50f);
+            contestRadius = UnityEngine.Random.Range(30f, 50f);
         }
         if (this.gameState == null)
         {
@@ -56,11 +56,11 @@ public class markingSphere : MonoBehaviour
         {
             // Colours are compared by their string form, so two colours that print the same count
             // as equal even if their floats differ slightly.
-            string str3 = hit.gameObject.renderer.material.color.ToString();
-            string str4 = base.gameObject.renderer.material.color.ToString();
+            string tileColor = hit.gameObject.renderer.material.color.ToString();
+            string ballColor = base.gameObject.renderer.material.color.ToString();
             // Touching a tile of another colour repaints it and ends handling; a tile already
             // matching falls through to the ball checks below.
-            if (str3 != str4)
+            if (tileColor != ballColor)
             {
                 gameState.GetComponent<gameControl>().changeTileColor(hit.gameObject, base.gameObject.renderer.material.color);
                 return;
@@ -68,59 +68,57 @@ public class markingSphere : MonoBehaviour
         }
         if (tag == "markingball")
         {
-            int num4 = 0;
-            int num5 = 0;
-            int num6 = 0;
-            int num7 = 0;
+            int hitBalls = 0;
+            int myBalls = 0;
+            int myTiles = 0;
+            int hitTiles = 0;
             // Ball contest: each side scores (same-coloured balls nearby) times (same-coloured
             // tiles nearby), and the lower score takes the higher one's colour. For example 2
             // balls and 3 tiles (6) against 1 ball and 4 tiles (4) makes the hit ball adopt this
             // colour.
             if (hit.gameObject.renderer.material.color != base.gameObject.renderer.material.color)
             {
-                Collider[] colliderArray = Physics.OverlapSphere(base.gameObject.transform.position, num3);
+                Collider[] colliderArray = Physics.OverlapSphere(base.gameObject.transform.position, contestRadius);
                 foreach (Collider collider in colliderArray)
                 {
                     if (collider.gameObject.tag == "markingball")
                     {
-                        string str5 = collider.gameObject.renderer.material.color.ToString();
-                        string str6 = base.gameObject.renderer.material.color.ToString();
-                        string str7 = collider.gameObject.renderer.material.color.ToString();
-                        string str8 = hit.gameObject.renderer.material.color.ToString();
+                        string colliderColor = collider.gameObject.renderer.material.color.ToString();
+                        string myColor = base.gameObject.renderer.material.color.ToString();
+                        string hitColor = hit.gameObject.renderer.material.color.ToString();
                         // A ball counts itself, since the overlap sphere includes this ball's own
                         // collider.
-                        if (str5 == str6)
+                        if (colliderColor == myColor)
                         {
-                            num5++;
+                            myBalls++;
                         }
-                        if (str7 == str8)
+                        if (colliderColor == hitColor)
                         {
-                            num4++;
+                            hitBalls++;
                         }
                     }
                     if (collider.gameObject.tag == "tak")
                     {
-                        string str9 = collider.gameObject.renderer.material.color.ToString();
-                        string str10 = base.gameObject.renderer.material.color.ToString();
-                        string str11 = collider.gameObject.renderer.material.color.ToString();
-                        string str12 = hit.gameObject.renderer.material.color.ToString();
-                        if (str9 == str10)
+                        string colliderColor = collider.gameObject.renderer.material.color.ToString();
+                        string myColor = base.gameObject.renderer.material.color.ToString();
+                        string hitColor = hit.gameObject.renderer.material.color.ToString();
+                        if (colliderColor == myColor)
                         {
-                            num6++;
+                            myTiles++;
                         }
-                        if (str11 == str12)
+                        if (colliderColor == hitColor)
                         {
-                            num7++;
+                            hitTiles++;
                         }
                     }
                 }
                 // The scores are compared once every collider is counted; equal scores change
                 // nothing.
-                if ((num5 * num6) < (num4 * num7))
+                if ((myBalls * myTiles) < (hitBalls * hitTiles))
                 {
                     base.gameObject.renderer.material.color = hit.gameObject.renderer.material.color;
                 }
-                if ((num5 * num6) > (num4 * num7))
+                if ((myBalls * myTiles) > (hitBalls * hitTiles))
                 {
                     hit.gameObject.renderer.material.color = base.gameObject.renderer.material.color;
                 }

@@ -65,8 +65,8 @@ public class menuCylinder : MonoBehaviour
     private void Start()
     {
         // Starts at one of three headings; case 0 leaves it unrotated.
-        int num = UnityEngine.Random.Range(0, 3);
-        switch (num)
+        int heading = UnityEngine.Random.Range(0, 3);
+        switch (heading)
         {
             case 1:
                 base.transform.Rotate(new Vector3(base.transform.rotation.x, 180f, base.transform.rotation.z));
@@ -78,15 +78,15 @@ public class menuCylinder : MonoBehaviour
         }
         this.xVal = 2f;
         Font font = Resources.Load("font") as Font;
-        Color color = Color.gray;
-        color.a = 0.8f;
-        UnityEngine.Color color2 = UnityEngine.Color.red;
+        Color gray = Color.gray;
+        gray.a = 0.8f;
+        UnityEngine.Color red = UnityEngine.Color.red;
         this.trajlstajl.fontSize = 40;
         this.trajlstajl.font = font;
-        this.trajlstajl.normal.textColor = color;
+        this.trajlstajl.normal.textColor = gray;
         this.stajl.fontSize = 40;
         this.stajl.font = font;
-        this.stajl.normal.textColor = color2;
+        this.stajl.normal.textColor = red;
         this.current = group.myth;
         this.target = this.myth;
         this._cameraMain = GameObject.FindWithTag("MainCamera").camera;
@@ -117,16 +117,16 @@ public class menuCylinder : MonoBehaviour
                 this.ray = this._cameraMain.ScreenPointToRay(new UnityEngine.Vector3(touch.position.x, touch.position.y, 10f));
                 if (UnityEngine.Physics.Raycast(this.ray, out this.hit))
                 {
-                    string str = string.Empty;
+                    string tag = string.Empty;
                     if (this.hit.transform.tag != string.Empty)
                     {
-                        str = this.hit.transform.tag.ToString();
+                        tag = this.hit.transform.tag.ToString();
                     }
-                    if (str == "wayout")
+                    if (tag == "wayout")
                     {
                         this.loadlevel(this.hit.collider.gameObject.GetComponent<reddot>().level);
                     }
-                    if (str == "marken")
+                    if (tag == "marken")
                     {
                         // The first tap opens a 0.5 second window; a further tap inside it opens
                         // level 20.
@@ -157,16 +157,16 @@ public class menuCylinder : MonoBehaviour
             this.ray = this._cameraMain.ScreenPointToRay(new UnityEngine.Vector3(this.downx, this.downy, 10f));
             if (UnityEngine.Physics.Raycast(this.ray, out this.hit))
             {
-                string str2 = string.Empty;
+                string tag = string.Empty;
                 if (this.hit.transform.tag != string.Empty)
                 {
-                    str2 = this.hit.transform.tag.ToString();
+                    tag = this.hit.transform.tag.ToString();
                 }
-                if (str2 == "wayout")
+                if (tag == "wayout")
                 {
                     this.loadlevel(this.hit.collider.gameObject.GetComponent<reddot>().level);
                 }
-                if (str2 == "marken")
+                if (tag == "marken")
                 {
                     if (this.tapTimeWindow > 0f)
                     {
@@ -278,10 +278,10 @@ public class menuCylinder : MonoBehaviour
         this.ray = this._cameraMain.ScreenPointToRay(new UnityEngine.Vector3(this.downpoint.x, this.downpoint.y, 10f));
         if (UnityEngine.Physics.Raycast(this.ray, out this.hit))
         {
-            string str4 = string.Empty;
+            string hitName = string.Empty;
             if (this.hit.transform.name != string.Empty)
             {
-                str4 = this.hit.transform.name.ToString();
+                hitName = this.hit.transform.name.ToString();
             }
         }
         if (this.tapTimeWindow > 0f)

@@ -18,20 +18,20 @@ public class scaling : MonoBehaviour
     {
         // Ratios are applied separately per axis, so a different aspect stretches insets; 1280 by
         // 960 gives 2 and 3.
-        float num = Screen.width / this.origW;
-        float num2 = Screen.height / this.origH;
+        float scaleX = Screen.width / this.origW;
+        float scaleY = Screen.height / this.origH;
         this.toggle = GameObject.FindGameObjectWithTag("toggle");
         this.elements = GameObject.FindGameObjectsWithTag("GUIGroupElement");
         this.balls = GameObject.FindGameObjectsWithTag("GUIelement");
-        foreach (GameObject obj2 in this.elements)
+        foreach (GameObject element in this.elements)
         {
-            Rect pixelInset = obj2.guiTexture.pixelInset;
-            obj2.guiTexture.pixelInset = new Rect(pixelInset.x * num, pixelInset.y * num2, pixelInset.width * num, pixelInset.height * num2);
+            Rect pixelInset = element.guiTexture.pixelInset;
+            element.guiTexture.pixelInset = new Rect(pixelInset.x * scaleX, pixelInset.y * scaleY, pixelInset.width * scaleX, pixelInset.height * scaleY);
         }
-        foreach (GameObject obj3 in this.balls)
+        foreach (GameObject ball in this.balls)
         {
-            Rect rect2 = obj3.guiTexture.pixelInset;
-            obj3.guiTexture.pixelInset = new Rect(rect2.x * num, rect2.y * num2, rect2.width * num, rect2.height * num2);
+            Rect pixelInset = ball.guiTexture.pixelInset;
+            ball.guiTexture.pixelInset = new Rect(pixelInset.x * scaleX, pixelInset.y * scaleY, pixelInset.width * scaleX, pixelInset.height * scaleY);
         }
     }
 

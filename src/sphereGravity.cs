@@ -17,10 +17,10 @@ public class sphereGravity : MonoBehaviour
 
     private void Update()
     {
-        Vector3 lhs = base.transform.position - this.sphere.transform.position;
+        Vector3 up = base.transform.position - this.sphere.transform.position;
         // The forward direction is at right angles to up and the current right, which keeps the
         // heading steady.
-        Vector3 upwards = -Vector3.Cross(lhs, base.transform.right);
-        base.transform.rotation = Quaternion.LookRotation(upwards, lhs);
+        Vector3 forward = -Vector3.Cross(up, base.transform.right);
+        base.transform.rotation = Quaternion.LookRotation(forward, up);
     }
 }

@@ -174,11 +174,11 @@ public class tutorial : MonoBehaviour
 
 
 		// Everything tagged enemy is turned off, so the help scene starts with no opponents.
-		GameObject[] temple = GameObject.FindGameObjectsWithTag ("enemy");
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag ("enemy");
 
-		foreach (GameObject markan in temple) 
+		foreach (GameObject rival in enemies) 
 		{
-			markan.SetActive (false);
+			rival.SetActive (false);
 		}
 	
 
