@@ -9,8 +9,7 @@ public class audioRandom : MonoBehaviour {
 
 	void Start () 
     {
-        GameObject g=new GameObject();
-        g = GameObject.FindGameObjectWithTag("GameController");
+        GameObject g = GameObject.FindGameObjectWithTag("GameController");
         minX = g.GetComponent<gameControl>().minX;
         maxX = g.GetComponent<gameControl>().maxX;
         minZ = g.GetComponent<gameControl>().minZ;

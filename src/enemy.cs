@@ -271,9 +271,7 @@ public class enemy : MonoBehaviour {
 		float posY = Random.Range(22.0f,30.0f);
 		float posZ = Random.Range(minZ,maxZ);
 		
-		Vector3 temp;
-		temp = new Vector3(posX, posY, posZ);
-		return temp;
+		return new Vector3(posX, posY, posZ);
 	}
 	IEnumerator selfDestructin(GameObject g,float time){
 		yield return new WaitForSeconds(time);

@@ -192,8 +192,7 @@ public class gameControl : MonoBehaviour
 		priorityTargets = GameObject.FindGameObjectsWithTag("PlayerSpawn");
 		// The empty-tile colour comes from the shared material. Rivals compare tile colours
 		// against it to tell unclaimed tiles from owned ones.
-		Color emptyColorc = new Color(); 
-		emptyColorc = emptyColor.color;
+		Color emptyColorc = emptyColor.color;
 		texture = new Texture2D (1, 1, TextureFormat.ARGB32, false);  
 
 		//my color
@@ -326,12 +325,10 @@ public class gameControl : MonoBehaviour
 			
 			// When graphics are not simple, the scene's plain water is hidden and a finer water
 			// prefab takes its place with the same position and scale.
-			GameObject waterDay = new GameObject();
-			GameObject prefabInstance1 = new GameObject();
-			waterDay  = Resources.Load("daywaterfine") as GameObject; 
+			GameObject waterDay = Resources.Load("daywaterfine") as GameObject; 
 			GameObject water1 = GameObject.FindGameObjectWithTag("water");	
 			if(water1 != null){ 
-				prefabInstance1 = Instantiate(waterDay, water1.transform.position, water1.transform.localRotation)as GameObject;
+				GameObject prefabInstance1 = Instantiate(waterDay, water1.transform.position, water1.transform.localRotation)as GameObject;
 				prefabInstance1.transform.position = water1.transform.position;
 				prefabInstance1.transform.localScale = water1.transform.localScale; 
 				water1.SetActive(false);
@@ -456,8 +453,7 @@ public class gameControl : MonoBehaviour
 				// put back on the spot's height.
 				int rands = Random.Range(0,4); 
 				for(int i = 0; i<rands; i++){ 
-					GameObject prefabInstance = new GameObject();
-					prefabInstance = Instantiate(Resources.Load("Skrotbil"), gg.transform.position, gg.transform.rotation)as GameObject;
+					GameObject prefabInstance = Instantiate(Resources.Load("Skrotbil"), gg.transform.position, gg.transform.rotation)as GameObject;
 					Color myColor = new Color(0,0,0,1); 
 					myColor.r = Random.Range(0,9999999)/10000000.0f;
 					myColor.g = Random.Range(0,9999999)/10000000.0f;
@@ -540,10 +536,8 @@ public class gameControl : MonoBehaviour
 			bool changeWater = true;
 			
 			if(changeWater && water){ 
-				GameObject waterDay = new GameObject();
-				GameObject prefabInstance1 = new GameObject();
-				waterDay  = Resources.Load("nightwaterfine") as GameObject; 
-				prefabInstance1 = Instantiate(waterDay, water.transform.position, water.transform.localRotation)as GameObject;
+				GameObject waterDay = Resources.Load("nightwaterfine") as GameObject; 
+				GameObject prefabInstance1 = Instantiate(waterDay, water.transform.position, water.transform.localRotation)as GameObject;
 				prefabInstance1.transform.position = water.transform.position;
 				prefabInstance1.transform.localScale = water.transform.localScale; 
 				
@@ -584,10 +578,8 @@ public class gameControl : MonoBehaviour
 			bool changeWater = true;
 			
 			if(changeWater && water){ 
-				GameObject waterDay = new GameObject();
-				GameObject prefabInstance1 = new GameObject();
-				waterDay  = Resources.Load("daywaterfine") as GameObject; 
-				prefabInstance1 = Instantiate(waterDay, water.transform.position, water.transform.localRotation)as GameObject;
+				GameObject waterDay = Resources.Load("daywaterfine") as GameObject; 
+				GameObject prefabInstance1 = Instantiate(waterDay, water.transform.position, water.transform.localRotation)as GameObject;
 				prefabInstance1.transform.position = water.transform.position;
 				prefabInstance1.transform.localScale = water.transform.localScale; 
 				water.SetActive(false);
@@ -697,7 +689,6 @@ public class gameControl : MonoBehaviour
 
 
 		transparentColor = Color.clear; 
-		emptytileColor = new Color(); 
 		emptytileColor = emptyColor.color;
 		 
 		rooftiles = new List<GameObject>(); 
@@ -846,9 +837,6 @@ public class gameControl : MonoBehaviour
 
 		this.propertyValue = 0; 
 		Dictionary<string, int> count = new Dictionary<string, int>();
-		Color transparent = new Color();
-		transparent = Color.gray; 
-		transparent.a = 0;
 		if(rooftiles.Count > 0){ 
 			foreach(GameObject obj in rooftiles){
 				if (obj) {
@@ -1267,13 +1255,13 @@ public class gameControl : MonoBehaviour
 			foreach (KeyValuePair<string, int> entry in sortedDict){
 				if(entry.Key != transparentColor.ToString() && entry.Key != string.Empty){ 
 					
-					int motherfucker;
+					int wholePercent;
 					Color boxColor = new Color(); 
 					
 					// The percentage is of all tiles. For example, 120 of 400 tiles shows " 30.0
 					// %".
 					int tmp = entry.Value *100; 
-					motherfucker = tmp/totalTiles; 
+					wholePercent = tmp/totalTiles; 
 					float percentage = (entry.Value * 100f) / totalTiles;
 					data = " " + percentage.ToString("0.0") + " %";
 					foreach(Color col in playerColors){ 
@@ -1416,11 +1404,11 @@ public class gameControl : MonoBehaviour
 					}else { 
 						boxColor.a = 0.3f; 
 					}
-					int neta;
+					int wholePercent;
 					int tmp = 0; 
 					if(entry.Value > 0){ 
 						tmp = entry.Value * 100; 
-						neta = tmp / total;
+						wholePercent = tmp / total;
 						float percentage = (entry.Value * 100f) / total;
 						data = " " + percentage.ToString("0.0") + " %";
 					}else { 
@@ -1776,8 +1764,7 @@ public class gameControl : MonoBehaviour
 	}
 	
 	public void moveMultiplayerEnemy( string[] msg){ 
-		Vector3 makeVector = new Vector3(); 
-		makeVector = new Vector3( float.Parse(msg[0]), float.Parse(msg[1]), float.Parse(msg[2]));
+		Vector3 makeVector = new Vector3( float.Parse(msg[0]), float.Parse(msg[1]), float.Parse(msg[2]));
 		string myid = msg[3]; 
 		GameObject enemy1 = GameObject.Find(myid); 
 		if(enemy1 != null){ 
@@ -1832,7 +1819,6 @@ public class gameControl : MonoBehaviour
 		
 		enemy = Resources.Load(strPrefab) as GameObject; 
 		Color tmpColor = new Color();  
-		Vector3 tmpv = new Vector3(); 
 		tmpColor.a = 1;
 		tmpColor.r = r; 
 		tmpColor.g = g; 
@@ -1841,7 +1827,7 @@ public class gameControl : MonoBehaviour
 		// messages from its peer. The prefab is turned back on after the copy, so rivals spawned
 		// from it later keep their AI.
 		enemy.GetComponent<enemy>().enabled = false;
-		tmpv = new Vector3(x,y,z); 
+		Vector3 tmpv = new Vector3(x,y,z); 
 		GameObject tt = Instantiate(enemy, tmpv, new Quaternion())as GameObject;
 		enemy.GetComponent<enemy>().enabled = true;
 		enemies.Add(tt);
@@ -2012,9 +1998,9 @@ public class gameControl : MonoBehaviour
 		sendEnviroment(); 
 	}
 
-	public void recievedmylevel(string[] objecs){ 
-		string id = objecs[0]; 
-		int level = int.Parse(objecs[1]); 
+	public void recievedmylevel(string[] msg){ 
+		string id = msg[0]; 
+		int level = int.Parse(msg[1]); 
 		int mylevel = levelManager.getInstance().getLevel(); 
 		if(level != mylevel){ // disable if its not on my level 
 			
