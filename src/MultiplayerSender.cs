@@ -36,7 +36,7 @@ public class MultiplayerSender {
 				MemoryStream msStream = new MemoryStream ();
 				BinaryWriter writer = new BinaryWriter (msStream);
 				
-				writer.Write (44);					
+				writer.Write ((int)ReceivePacketOpCode.assigned);					
 				writer.Close ();		
 				byte[] msg = msStream.GetBuffer ();
 				msStream.Close ();
@@ -70,7 +70,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (88);	
+		writer.Write ((int)ReceivePacketOpCode.updateEnviroment);	
 		writer.Write (iNight);
 		writer.Write (iTime);
 		writer.Write (iPercent);	
@@ -134,7 +134,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (28);		
+		writer.Write ((int)ReceivePacketOpCode.explosion);		
 		writer.Write (pos.x);
 		writer.Write (pos.y);
 		writer.Write (pos.z);			
@@ -152,7 +152,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (94);		
+		writer.Write ((int)ReceivePacketOpCode.setOffFire);		
 		writer.Write (pos.x);
 		writer.Write (pos.y);
 		writer.Write (pos.z);			
@@ -170,7 +170,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (21);	
+		writer.Write ((int)ReceivePacketOpCode.placeSpider);	
 		writer.Write (tileid);				
 		writer.Close ();
 			
@@ -186,7 +186,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (30);	
+		writer.Write ((int)ReceivePacketOpCode.removeSpider);	
 		writer.Write (tileid);				
 		writer.Close ();
 			
@@ -206,7 +206,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (1);			
+		writer.Write ((int)ReceivePacketOpCode.shoot);			
 		writer.Write (dir.w);
 		writer.Write (dir.x);
 		writer.Write (dir.y);
@@ -231,7 +231,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (18);					
+		writer.Write ((int)ReceivePacketOpCode.addSphere);					
 		writer.Write (col.r);
 		writer.Write (col.g);
 		writer.Write (col.b);
@@ -253,7 +253,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (19);	
+		writer.Write ((int)ReceivePacketOpCode.tileOwner);	
 		writer.Write (tileid);
 		writer.Close ();
 		
@@ -269,7 +269,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (9);	
+		writer.Write ((int)ReceivePacketOpCode.Position);	
 		writer.Write (pos.x);
 		writer.Write (pos.y);
 		writer.Write (pos.z);	
@@ -293,7 +293,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (4);	
+		writer.Write ((int)ReceivePacketOpCode.placeMosque);	
 		writer.Write (col.r);
 		writer.Write (col.g);
 		writer.Write (col.b);
@@ -314,7 +314,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (6);	
+		writer.Write ((int)ReceivePacketOpCode.decreaseMinaret);	
 		writer.Write (pos.x);
 		writer.Write (pos.y);
 		writer.Write (pos.z);					
@@ -336,14 +336,11 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (96);	
-		float r = col.r;
-		float g = col.g;
-		float b = col.b;
+		writer.Write ((int)ReceivePacketOpCode.newEnemy);	
 		writer.Write (enemy);
-		writer.Write (r);
-		writer.Write (g);
-		writer.Write (b);
+		writer.Write (col.r);
+		writer.Write (col.g);
+		writer.Write (col.b);
 		writer.Write (pos.x);
 		writer.Write (pos.y);
 		writer.Write (pos.z);					
@@ -364,7 +361,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (97);						
+		writer.Write ((int)ReceivePacketOpCode.requestRestart);						
 		writer.Write (i);	
 		writer.Close ();
 		
@@ -383,7 +380,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (97);						
+		writer.Write ((int)ReceivePacketOpCode.requestRestart);						
 		writer.Write (i);	
 		writer.Close ();
 		
@@ -399,7 +396,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (98);						
+		writer.Write ((int)ReceivePacketOpCode.Score);						
 		writer.Write (tiles);	
 		writer.Close ();
 		
@@ -415,7 +412,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (99);							
+		writer.Write ((int)ReceivePacketOpCode.requestVehicle);							
 		writer.Close ();
 		
 		byte[] msg = msStream.GetBuffer ();
@@ -433,7 +430,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (98);						
+		writer.Write ((int)ReceivePacketOpCode.Score);						
 		writer.Write (tiles);	
 		writer.Close ();
 		
@@ -449,7 +446,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (11);					
+		writer.Write ((int)ReceivePacketOpCode.aRequestRestart);					
 		writer.Close ();
 		
 		byte[] msg = msStream.GetBuffer ();
@@ -466,7 +463,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (12);		
+		writer.Write ((int)ReceivePacketOpCode.EmptyTiles);		
 		writer.Write (i);			
 		writer.Close ();
 		
@@ -483,7 +480,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (13);		
+		writer.Write ((int)ReceivePacketOpCode.Level);		
 		writer.Write (i);			
 		writer.Close ();
 		
@@ -508,7 +505,7 @@ public class MultiplayerSender {
 						MemoryStream msStream = new MemoryStream ();
 						BinaryWriter writer = new BinaryWriter (msStream);
 				
-						writer.Write (33);	
+						writer.Write ((int)ReceivePacketOpCode.enemyHit);	
 						writer.Close ();
 				
 						byte[] msg = msStream.GetBuffer ();
@@ -524,7 +521,7 @@ public class MultiplayerSender {
 		MemoryStream msStream = new MemoryStream ();
 		BinaryWriter writer = new BinaryWriter (msStream);
 		
-		writer.Write (47);
+		writer.Write ((int)ReceivePacketOpCode.requestMinMax);
 		writer.Close ();
 		
 		byte[] msg = msStream.GetBuffer ();
