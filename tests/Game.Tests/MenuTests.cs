@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The menu's jobs (issue 4), through the menu scene the start builds and the start's commands.</summary>
+	/// <summary>The menu's jobs, through the menu scene the start builds and the start's commands.</summary>
 	public class MenuTests
 	{
 		// Rects of the 1920x1080 menu, as `show` prints them.

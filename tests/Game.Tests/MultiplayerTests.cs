@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Multiplayer (issue 6): the game's player plays from the menu the start builds; the other player is a second
+	/// Multiplayer: the game's player plays from the menu the start builds; the other player is a second
 	/// room client in the same folder, whose side sends the byte messages MultiplayerSender writes.
 	/// </summary>
 	public class MultiplayerTests : IDisposable
