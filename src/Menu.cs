@@ -393,8 +393,8 @@ public class Menu : MonoBehaviour {
 			// s limit and enemies = 3 (shown as 4).
 			selectedVehicle=Menu.vehicle.Drone;
 			// The int overload's upper bound is exclusive, so this yields 0 to 6.
-			int col_inut = UnityEngine.Random.Range( 0, 7 );
-			switch (col_inut )
+			int presetIndex = UnityEngine.Random.Range( 0, 7 );
+			switch (presetIndex )
 			{
 				case 0: col = Color.blue; break;
 				case 1: col = Color.cyan; break; 
@@ -556,7 +556,7 @@ public class Menu : MonoBehaviour {
 		// requested, since the listener may start the match from these values.
 		levelManager.getInstance ().setLevel (GameVariant);
 		levelManager.getInstance ().unsetisInvited ();
-		((PlayGamesPlatform) Social.Active).RealTime.CreateQuickGame (selectedOpponents, 3, GameVariant, mListener);
+		((PlayGamesPlatform) Social.Active).RealTime.CreateQuickGame (selectedOpponents, MaxOpponents, GameVariant, mListener);
 	}
 	/// <summary>
 	/// Opens the service's invitation screen with this player as master. The level comes from
@@ -650,7 +650,7 @@ public class Menu : MonoBehaviour {
 		// The creator is master. AcceptFromInbox and AcceptInvitation clear this flag for joiners.
 		levelManager.getInstance ().setMaster ();
 		levelManager.getInstance().setLevel(GameVariant);
-		((PlayGamesPlatform) Social.Active).RealTime.CreateWithInvitationScreen(selectedOpponents, 3, GameVariant, mListener);
+		((PlayGamesPlatform) Social.Active).RealTime.CreateWithInvitationScreen(selectedOpponents, MaxOpponents, GameVariant, mListener);
 	}
 	/// <summary>
 	/// Joins through the service's inbox UI as a non-master, invited player. The level then comes
@@ -1203,17 +1203,17 @@ public class Menu : MonoBehaviour {
 				int endseconds = (seconds % 60);
 
 
-				string tmp = endseconds.ToString () + " seconds";
-				string tmp2;
+				string secondsText = endseconds.ToString () + " seconds";
+				string timeLimitText;
 				// The slider reaches 1500. Anything above 1440 (24 min) is shown as no limit, and
 				// the game scene is expected to read it the same way.
 				if (seconds >1440) {
-					tmp2="No timelimit";
+					timeLimitText="No timelimit";
 
 				}else {
-					tmp2="Timelimit " + minutes + " min " + tmp ;
+					timeLimitText="Timelimit " + minutes + " min " + secondsText ;
 				}
-				GUI.Label(new Rect(5*Screen.width/widthscale-Screen.width*0.25f, 5*Screen.height/heightscale-Screen.height*0.125f/4, 4*Screen.width * boxwidthscale /4 , Screen.height * boxheightscale/2), tmp2);
+				GUI.Label(new Rect(5*Screen.width/widthscale-Screen.width*0.25f, 5*Screen.height/heightscale-Screen.height*0.125f/4, 4*Screen.width * boxwidthscale /4 , Screen.height * boxheightscale/2), timeLimitText);
 				winTime=GUI.HorizontalSlider(new Rect(5*Screen.width/widthscale-Screen.width*0.25f, 6*Screen.height/heightscale-Screen.height*0.125f/4, 4*Screen.width * boxwidthscale /4 , Screen.height * boxheightscale/4), winTime, 60, 1500);
 
 			if (GUI.Button(new Rect
@@ -1236,15 +1236,15 @@ public class Menu : MonoBehaviour {
 				// its origin at the bottom left and GUI at the top left, hence Screen.height - y.
 				if(Input.GetMouseButtonDown(0) && Event.current.type == EventType.MouseDown){
 					Vector2 fingerPos = new Vector2(Input.mousePosition.x,Screen.height-Input.mousePosition.y);
-					Rect strButton = new Rect(1*Screen.width/widthscale-Screen.width*0.125f, 8*
+					Rect nightRect = new Rect(1*Screen.width/widthscale-Screen.width*0.125f, 8*
 					                          Screen.height/heightscale-Screen.height*0.125f/4,4*Screen.width*boxwidthscale/4,Screen.height*boxheightscale/2);
-					if(strButton.Contains(fingerPos))
+					if(nightRect.Contains(fingerPos))
 					{
 						night=!night;
 					}
-					Rect strmousecontrol = new Rect(1*Screen.width/widthscale-Screen.width*0.125f, 6*
+					Rect lowresRect = new Rect(1*Screen.width/widthscale-Screen.width*0.125f, 6*
 					                          Screen.height/heightscale-Screen.height*0.125f/4,5*Screen.width*boxwidthscale/4,Screen.height*boxheightscale/2);
-					if(strmousecontrol.Contains(fingerPos))
+					if(lowresRect.Contains(fingerPos))
 					{
 						// This rect sits on the vehicle button's row but flips lowres, the only
 						// place lowres changes.
@@ -1258,9 +1258,9 @@ public class Menu : MonoBehaviour {
 					}
 					// Row 10 in column 3. A tap there flips simpleGraphics, which has no visible
 					// button.
-					Rect boxes = new Rect(3*Screen.width/widthscale-Screen.width*0.125f, 10*
+					Rect simpleGraphicsRect = new Rect(3*Screen.width/widthscale-Screen.width*0.125f, 10*
 					                      Screen.height/heightscale-Screen.height*0.125f/4,5*Screen.width*boxwidthscale/4,Screen.height*boxheightscale/2);
-					if(boxes.Contains(fingerPos))
+					if(simpleGraphicsRect.Contains(fingerPos))
 					{
 						simpleGraphics=!simpleGraphics;
 					}
@@ -1306,9 +1306,9 @@ public class Menu : MonoBehaviour {
 			// until the button is released, even though OnGUI runs many times per frame.
 			if(Input.GetMouseButtonDown(0) && !btndown){
 				Vector2 fingerPos = new Vector2(Input.mousePosition.x,Screen.height-Input.mousePosition.y);
-				Rect strButton = new Rect(1*Screen.width/widthscale-Screen.width*0.2f, 1*
+				Rect swatchRect = new Rect(1*Screen.width/widthscale-Screen.width*0.2f, 1*
 				                          Screen.height/heightscale-Screen.height*0.125f,Screen.height*boxwidthscale/4,Screen.height*boxheightscale);
-				if(strButton.Contains(fingerPos))
+				if(swatchRect.Contains(fingerPos))
 				{
 					btndown=true;
 					settings=!settings;
@@ -1390,8 +1390,8 @@ public class Menu : MonoBehaviour {
 		if (displayAchievements)
 				{
 			showLevels=false;
-			Rect lol = new Rect (2.0f * Screen.width / 10, 9.0f * Screen.height / 10-Screen.height*0.125f, Screen.width / 3f, Screen.height / 8f);
-			GUI.Button (lol, strMessage, subtitlesstyle);
+			Rect messageRect = new Rect (2.0f * Screen.width / 10, 9.0f * Screen.height / 10-Screen.height*0.125f, Screen.width / 3f, Screen.height / 8f);
+			GUI.Button (messageRect, strMessage, subtitlesstyle);
 		GUI.Label(new Rect(2*Screen.width/widthscale-Screen.width*0.125f, 5*Screen.height/heightscale-Screen.height*0.125f/4, 4*Screen.width * boxwidthscale /4 , Screen.height * boxheightscale/2), "Enemies shot down:"+PlayerPrefs.GetInt("MasterBlaster"),subtitlesstyle);
 
 		if (GUI.Button(new Rect
