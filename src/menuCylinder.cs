@@ -120,7 +120,7 @@ public class menuCylinder : MonoBehaviour
                     string tag = string.Empty;
                     if (this.hit.transform.tag != string.Empty)
                     {
-                        tag = this.hit.transform.tag.ToString();
+                        tag = this.hit.transform.tag;
                     }
                     if (tag == "wayout")
                     {
@@ -160,7 +160,7 @@ public class menuCylinder : MonoBehaviour
                 string tag = string.Empty;
                 if (this.hit.transform.tag != string.Empty)
                 {
-                    tag = this.hit.transform.tag.ToString();
+                    tag = this.hit.transform.tag;
                 }
                 if (tag == "wayout")
                 {
@@ -281,7 +281,7 @@ public class menuCylinder : MonoBehaviour
             string hitName = string.Empty;
             if (this.hit.transform.name != string.Empty)
             {
-                hitName = this.hit.transform.name.ToString();
+                hitName = this.hit.transform.name;
             }
         }
         if (this.tapTimeWindow > 0f)

@@ -85,7 +85,7 @@ public class mouseTouch : MonoBehaviour
 
  ;
  private bool keyMiddleDown;
- private clickingStates value;
+ private clickingStates tapMode;
  private string strstate;
  private int achivePropertyValue;
  private int magnatePropertyValue;
@@ -183,13 +183,13 @@ public class mouseTouch : MonoBehaviour
 
    }
 
-   if (value == clickingStates.trap)
+   if (tapMode == clickingStates.trap)
     if (GUI.Button(rectTrap, spider))
      swichButtonState();
-   if (value == clickingStates.tower)
+   if (tapMode == clickingStates.tower)
     if (GUI.Button(rectTrap, tower))
      swichButtonState();
-   if (value == clickingStates.claim)
+   if (tapMode == clickingStates.claim)
     if (GUI.Button(rectTrap, claim))
      swichButtonState();
 
@@ -201,21 +201,21 @@ public class mouseTouch : MonoBehaviour
  /// </summary>
  private void swichButtonState()
  {
-  switch (value)
+  switch (tapMode)
   {
    case clickingStates.claim:
     {
-     value = clickingStates.tower;
+     tapMode = clickingStates.tower;
      break;
     }
    case clickingStates.tower:
     {
-     value = clickingStates.trap;
+     tapMode = clickingStates.trap;
      break;
     }
    case clickingStates.trap:
     {
-     value = clickingStates.claim;
+     tapMode = clickingStates.claim;
      break;
     }
   }
@@ -318,12 +318,12 @@ public class mouseTouch : MonoBehaviour
   }
  }
 
- public void buildMosque(Vector3 t)
+ public void buildMosque(Vector3 position)
  {
   GameObject mosque;
   mosque = GameObjectPool.Spawn(mosquePrefab);
 
-  mosque.transform.position = t + new Vector3(0, 1, 0);
+  mosque.transform.position = position + new Vector3(0, 1, 0);
   mosque.GetComponentInChildren<Light>().color = foreginColor;
   if (!night)
    mosque.GetComponentInChildren<Light>().enabled = false;
@@ -351,16 +351,12 @@ public class mouseTouch : MonoBehaviour
   }
  }
 
- private void placeMosque(Vector2 checreenpos)
+ private void placeMosque(Vector2 screenPos)
  {
-  Vector3 mousePos = new Vector3(checreenpos.x, checreenpos.y, 1);
-  Ray ray = new Ray();
-  ray = _cameraMain.ScreenPointToRay(mousePos);
-  Ray tmpray = new Ray();
-  tmpray = ray;
+  Vector3 mousePos = new Vector3(screenPos.x, screenPos.y, 1);
+  Ray ray = _cameraMain.ScreenPointToRay(mousePos);
   // The ray keeps the tap direction but starts from the camera position raised by heigtAdder.
-  tmpray.origin = _cameraMain.transform.position + new Vector3(0, heigtAdder, 0);
-  ray = tmpray;
+  ray.origin = _cameraMain.transform.position + new Vector3(0, heigtAdder, 0);
 
 
   if (Physics.Raycast(ray, out hit))
@@ -369,8 +365,8 @@ public class mouseTouch : MonoBehaviour
    // An untagged hit leaves the key empty, so no case matches and the tap does nothing. The object
    // named "Terrain" overrides its tag.
    if (hit.transform.tag != string.Empty)
-    u = hit.transform.tag.ToString();
-   if (hit.transform.name.ToString() == "Terrain")
+    u = hit.transform.tag;
+   if (hit.transform.name == "Terrain")
     u = "terrain";
    switch (u)
    {
@@ -451,8 +447,8 @@ public class mouseTouch : MonoBehaviour
 
        // The marker sphere is scaled from the collider radius by a fixed factor. For example, a
        // radius of 21 gives a scale of 14.6 × 21 = 306.6 on every axis.
-       float radius = 14.6f * hit.transform.GetComponent<SphereCollider>().radius;
-       sphere.transform.localScale = new Vector3(radius, radius, radius);
+       float extentScale = 14.6f * hit.transform.GetComponent<SphereCollider>().radius;
+       sphere.transform.localScale = new Vector3(extentScale, extentScale, extentScale);
        StartCoroutine(selfDestructin(sphere, 4.5f));
       }
       break;
@@ -468,17 +464,16 @@ public class mouseTouch : MonoBehaviour
   }
  }
 
- private void placeTrap(Vector2 checreenpos)
+ private void placeTrap(Vector2 screenPos)
  {
-  Vector3 mousePos = new Vector3(checreenpos.x, checreenpos.y, 1);
-  Ray ray = new Ray();
-  ray = _cameraMain.ScreenPointToRay(mousePos);
+  Vector3 mousePos = new Vector3(screenPos.x, screenPos.y, 1);
+  Ray ray = _cameraMain.ScreenPointToRay(mousePos);
 
   if (Physics.Raycast(ray, out hit))
   {
    string t = string.Empty;
    if (hit.transform.tag != string.Empty)
-    t = hit.transform.tag.ToString();
+    t = hit.transform.tag;
    switch (t)
    {
     case "tak":
@@ -534,8 +529,8 @@ public class mouseTouch : MonoBehaviour
       sphere = Instantiate(sphere, hit.transform.position, _cameraTransform.rotation) as GameObject;
 
 
-      float radius = 14.6f * hit.transform.GetComponent<SphereCollider>().radius;
-      sphere.transform.localScale = new Vector3(radius, radius, radius);
+      float extentScale = 14.6f * hit.transform.GetComponent<SphereCollider>().radius;
+      sphere.transform.localScale = new Vector3(extentScale, extentScale, extentScale);
       StartCoroutine(selfDestructin(sphere, 4f));
       if (isEarth)
        sphere.transform.parent = planetEarth.transform;
@@ -546,16 +541,12 @@ public class mouseTouch : MonoBehaviour
   }
  }
 
- private void placeMarkerBall(Vector2 checreenpos)
+ private void placeMarkerBall(Vector2 screenPos)
  {
-  Vector3 mousePos = new Vector3(checreenpos.x, checreenpos.y, 1);
-  Ray ray = new Ray();
-  ray = _cameraMain.ScreenPointToRay(mousePos);
+  Vector3 mousePos = new Vector3(screenPos.x, screenPos.y, 1);
+  Ray ray = _cameraMain.ScreenPointToRay(mousePos);
 
-  Ray tmpray = new Ray();
-  tmpray = ray;
-  tmpray.origin = _cameraMain.transform.position;
-  ray = tmpray;
+  ray.origin = _cameraMain.transform.position;
 
   if (Physics.Raycast(ray, out hit))
   {
@@ -637,8 +628,8 @@ public class mouseTouch : MonoBehaviour
      {
       GameObject sphere = Resources.Load("towerExtent") as GameObject;
       sphere = Instantiate(sphere, hit.transform.position, _cameraTransform.rotation) as GameObject;
-      float radius = 14.6f * hit.transform.GetComponent<SphereCollider>().radius;
-      sphere.transform.localScale = new Vector3(radius, radius, radius);
+      float extentScale = 14.6f * hit.transform.GetComponent<SphereCollider>().radius;
+      sphere.transform.localScale = new Vector3(extentScale, extentScale, extentScale);
       sphere.renderer.material.color = hit.transform.GetComponentInChildren<SkinnedMeshRenderer>().material.color;
       StartCoroutine(selfDestructin(sphere, 4f));
 
@@ -679,7 +670,7 @@ public class mouseTouch : MonoBehaviour
   ballsound4 = Resources.Load("boink04") as AudioClip;
   hallution = Resources.Load("lsd") as Material;
   listAchivements = new List<int>();
-  value = clickingStates.claim;
+  tapMode = clickingStates.claim;
   controller = GetComponent<CharacterController>();
   debrisprefab = Resources.Load("debris") as GameObject;
   markerPrefab = Resources.Load("marking") as GameObject;
@@ -843,7 +834,6 @@ public class mouseTouch : MonoBehaviour
   if (clickPosition == Vector2.zero)
    return;
 
-  rayb = _cameraMain.ScreenPointToRay(new Vector3(clickPosition.x, Screen.height - clickPosition.y, 1));
   rayb = _cameraMain.ScreenPointToRay(new Vector3(mousePos.x, Screen.height - mousePos.y, 1));
 
   // Touches that fall on a control area stop the walking movement that the tap would otherwise
@@ -897,7 +887,7 @@ public class mouseTouch : MonoBehaviour
    {
     keyDown = true;
     mousePos = touch.position;
-    OnTouchBegan2((Vector2)touch.position);
+    OnTouchBegan2(touch.position);
     if (timer > 0)
      timer -= Time.deltaTime;
     else
@@ -924,19 +914,19 @@ public class mouseTouch : MonoBehaviour
   GUIMatch = false;
   // The input comes in with y measured from the bottom. The GUI rectangles use y from the top, so
   // y is flipped before the hit tests.
-  Vector2 screenpos = new Vector2(screenPos.x, Screen.height - screenPos.y);
+  Vector2 guiPos = new Vector2(screenPos.x, Screen.height - screenPos.y);
   // Taps on any on-screen control are not treated as world taps, so pressing a button never also
   // places an object.
-  if (rectTrap.Contains(screenpos) || rectDown.Contains(screenpos) || rectUp.Contains(screenpos) || rectShoot.Contains(screenpos) || rectJoystick1.Contains(screenpos)
-      || rectJoystick2.Contains(screenpos))
+  if (rectTrap.Contains(guiPos) || rectDown.Contains(guiPos) || rectUp.Contains(guiPos) || rectShoot.Contains(guiPos) || rectJoystick1.Contains(guiPos)
+      || rectJoystick2.Contains(guiPos))
    GUIMatch = true;
 
   if (!GUIMatch)
   {
-   if (value == clickingStates.trap)
+   if (tapMode == clickingStates.trap)
     placeTrap(screenPos);
 
-   if (value == clickingStates.tower)
+   if (tapMode == clickingStates.tower)
    {
     if (!onlyoneMosque)
     {
@@ -944,7 +934,7 @@ public class mouseTouch : MonoBehaviour
      placeMosque(screenPos);
     }
    }
-   if (value == clickingStates.claim)
+   if (tapMode == clickingStates.claim)
    {
     if (!onlyoneMarker)
     {
@@ -1157,7 +1147,7 @@ public class mouseTouch : MonoBehaviour
 
  public void multiExplosion(Vector3 position)
  {
-  GameObject sphere = Instantiate(Resources.Load("Explosion"), position, _cameraTransform.rotation) as GameObject;
+  Instantiate(Resources.Load("Explosion"), position, _cameraTransform.rotation);
   // Roofs, houses and cars within 100 units of the blast get rigidbodies and fall. On the globe
   // they are left as they are so that they stay on the planet.
   Collider[] hitColliders = Physics.OverlapSphere(position, 100f);
@@ -1177,9 +1167,9 @@ public class mouseTouch : MonoBehaviour
      {
       if (!isEarth)
       {
-       Rigidbody t = hitCollider.gameObject.AddComponent<Rigidbody>();
+       Rigidbody body = hitCollider.gameObject.AddComponent<Rigidbody>();
        if (hitCollider.gameObject.tag == "hus")
-        t.mass = 30;
+        body.mass = 30;
       }
      }
     }
@@ -1215,9 +1205,9 @@ public class mouseTouch : MonoBehaviour
      {
       if (!isEarth)
       {
-       Rigidbody t = hitCollider.gameObject.AddComponent<Rigidbody>();
+       Rigidbody body = hitCollider.gameObject.AddComponent<Rigidbody>();
        if (hitCollider.gameObject.tag == "hus")
-        t.mass = 30;
+        body.mass = 30;
       }
      }
     }
@@ -1282,8 +1272,8 @@ public class mouseTouch : MonoBehaviour
   g.gameObject.GetComponent<SphereCollider>().radius = g.gameObject.GetComponent<SphereCollider>().radius / 2;
   GameObject sphere = Resources.Load("towerExtent") as GameObject;
   sphere = Instantiate(sphere, g.gameObject.transform.position, transform.rotation) as GameObject;
-  float radius = 14.6f * g.transform.GetComponent<SphereCollider>().radius;
-  sphere.transform.localScale = new Vector3(radius, radius, radius);
+  float extentScale = 14.6f * g.transform.GetComponent<SphereCollider>().radius;
+  sphere.transform.localScale = new Vector3(extentScale, extentScale, extentScale);
   sphere.renderer.material = Resources.Load("spark") as Material;
   if (isEarth)
    sphere.transform.parent = planetEarth.transform;
@@ -1369,17 +1359,17 @@ public class mouseTouch : MonoBehaviour
  {
   // The spider figure spawns 30 units above the tile and flies at the camera as a harmless visual:
   // its collider and enemy logic are switched off.
-  GameObject sphere = Instantiate(hallutionFigure, hallutionPos + new Vector3(0, 30, 0), _cameraTransform.rotation) as GameObject;
-  sphere.GetComponent<SphereCollider>().enabled = false;
-  sphere.GetComponent<enemy>().enabled = false;
-  sphere.GetComponent<Mover>().targets = Mover.Targets.Manual;
-  sphere.GetComponent<Mover>().targetPosition = _cameraTransform.position;
-  sphere.GetComponent<Mover>().targetRotation = Quaternion.LookRotation(_cameraTransform.position - hallutionPos);
+  GameObject spiderFigure = Instantiate(hallutionFigure, hallutionPos + new Vector3(0, 30, 0), _cameraTransform.rotation) as GameObject;
+  spiderFigure.GetComponent<SphereCollider>().enabled = false;
+  spiderFigure.GetComponent<enemy>().enabled = false;
+  spiderFigure.GetComponent<Mover>().targets = Mover.Targets.Manual;
+  spiderFigure.GetComponent<Mover>().targetPosition = _cameraTransform.position;
+  spiderFigure.GetComponent<Mover>().targetRotation = Quaternion.LookRotation(_cameraTransform.position - hallutionPos);
 
-  if (sphere.GetComponentInChildren<MeshRenderer>())
-   sphere.GetComponentInChildren<MeshRenderer>().material = hallution;
-  if (sphere.GetComponentInChildren<SkinnedMeshRenderer>())
-   sphere.GetComponentInChildren<SkinnedMeshRenderer>().material = hallution;
+  if (spiderFigure.GetComponentInChildren<MeshRenderer>())
+   spiderFigure.GetComponentInChildren<MeshRenderer>().material = hallution;
+  if (spiderFigure.GetComponentInChildren<SkinnedMeshRenderer>())
+   spiderFigure.GetComponentInChildren<SkinnedMeshRenderer>().material = hallution;
   // Joysticks and on-screen controls stay off for 10 seconds. Joysticks are only turned back on
   // for touch play.
   NDDJoystick[] joystickar = GetComponents<NDDJoystick>();
@@ -1393,7 +1383,7 @@ public class mouseTouch : MonoBehaviour
     joystickar[i].enabled = true;
   }
   displayControls = true;
-  Destroy(sphere);
+  Destroy(spiderFigure);
  }
 
  private IEnumerator selfDestruct(GameObject g, float t)
@@ -1519,8 +1509,7 @@ public class mouseTouch : MonoBehaviour
 
  public void displayEnemyName(string s)
  {
-  string tmp = multiplayerManager.getName(s);
-  strMessage = tmp;
+  strMessage = multiplayerManager.getName(s);
   displayMessage = true;
   StartCoroutine("Message");
  }
