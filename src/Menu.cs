@@ -161,7 +161,6 @@ public class Menu : MonoBehaviour {
 	void Start () {
 		colPicker = GameObject.FindGameObjectWithTag ("colorPic");
 		publicEnemy= GameObject.FindGameObjectWithTag ("babu");
-		avatar = new GameObject ();
 		PlayGamesPlatform.Activate (); 
 		showLevels = true;
 		// These three rects are computed once from the screen size at start. They do not follow
