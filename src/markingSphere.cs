@@ -79,13 +79,14 @@ public class markingSphere : MonoBehaviour
             if (hit.gameObject.renderer.material.color != base.gameObject.renderer.material.color)
             {
                 Collider[] colliderArray = Physics.OverlapSphere(base.gameObject.transform.position, contestRadius);
+                // No colour changes during the scan, so both sides' colours are read once.
+                string myColor = base.gameObject.renderer.material.color.ToString();
+                string hitColor = hit.gameObject.renderer.material.color.ToString();
                 foreach (Collider collider in colliderArray)
                 {
                     if (collider.gameObject.tag == "markingball")
                     {
                         string colliderColor = collider.gameObject.renderer.material.color.ToString();
-                        string myColor = base.gameObject.renderer.material.color.ToString();
-                        string hitColor = hit.gameObject.renderer.material.color.ToString();
                         // A ball counts itself, since the overlap sphere includes this ball's own
                         // collider.
                         if (colliderColor == myColor)
@@ -100,8 +101,6 @@ public class markingSphere : MonoBehaviour
                     if (collider.gameObject.tag == "tak")
                     {
                         string colliderColor = collider.gameObject.renderer.material.color.ToString();
-                        string myColor = base.gameObject.renderer.material.color.ToString();
-                        string hitColor = hit.gameObject.renderer.material.color.ToString();
                         if (colliderColor == myColor)
                         {
                             myTiles++;
