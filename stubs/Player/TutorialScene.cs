@@ -36,12 +36,13 @@ namespace Player
 				}
 
 			// The wildfire clusters: 3 x 3 roofs each, six of them the start points of one fire, far enough apart (more than the
-			// 60 units a ball looks round) that each fire holds the majority of its own cluster.
+			// 60 units a ball looks round) that each fire holds the majority of its own cluster, and more than 170 units from the
+			// middle roof, beyond the largest reach of the tower built there (a sphere of radius up to 24, scaled 7).
 			GameObject[] starts = new GameObject[12];
 			for (int c = 0; c < 2; c++)
 				for (int i = 0; i < 9; i++)
 				{
-					GameObject roof = Roof(new Vector3((c == 0 ? -100f : 100f) + 12f * (i % 3 - 1), 0f, 90f + 12f * (i / 3 - 1)));
+					GameObject roof = Roof(new Vector3((c == 0 ? -100f : 100f) + 12f * (i % 3 - 1), 0f, 180f + 12f * (i / 3 - 1)));
 					if (i < 6) starts[c * 6 + i] = roof;
 				}
 			tut.firestart1 = starts[0]; tut.firestart2 = starts[1]; tut.firestart3 = starts[2];
